@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Handles unlockableTypes (collectibles and puzzle pieces) pending notifications
+/// </summary>
+public class FloatingUI_UnlockableHandler : MonoBehaviour
+{
+    public FloatingButtonId buttonId;
+    private string button_pool_key;
+
+    private void Awake()
+    {
+        // Ids other than these two get no pool key and no subscription. The controller instance
+        // must already exist when this Awake runs.
+        switch (buttonId)
+        {
+            case FloatingButtonId.PendingCollectibles:
+                button_pool_key = "floatingui_collectible";
+                CollectiblesController.instance.CollectiblePending += OnPendingUnlockablesUpdate;
+                break;
+            case FloatingButtonId.PendingPuzzles:
+                button_pool_key = "floatingui_puzzle";
+                PuzzleController.instance.PuzzlePiecePending += OnPendingUnlockablesUpdate;
+                break;
+        }
+    }
+
+    private void OnPendingUnlockablesUpdate(int pendingUnlockables)
+    {
+        // A positive count updates the live button, or spawns one if none is shown.
+        if(pendingUnlockables > 0)
+        {
+            if (FloatingUIController.Instance.IsFloatingButtonActived(buttonId))
+            {
+                FloatingUIController.Instance.GetFloatingButtonById(buttonId).SetCounter(pendingUnlockables);
+            }
+            else
+            {
+                FloatingUIController.Instance.CreateFloatingButton(buttonId, button_pool_key).SetCounter(pendingUnlockables);
+            }
+        }
+        else
+        {
+            if (FloatingUIController.Instance.IsFloatingButtonActived(buttonId))
+            {
+                // This only starts the despawn. The id stays registered until the button's
+                // OnFinishDisappear runs.
+                FloatingUIController.Instance.GetFloatingButtonById(buttonId).AnimateDisappear();
+            }
+        }
+    }
+}

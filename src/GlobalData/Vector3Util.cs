@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace GlobalData
+{
+	public static class Vector3Util
+	{
+		public static Vector3 stringToVector3(string cadena)
+		{
+			// Drops the first and last characters, then splits on commas: "(1,2.5,3)" gives 1, 2.5
+			// and 3. Fewer than three parts throws.
+			string[] coords = cadena.Substring(1, cadena.Length-2).Split(',');
+			return new Vector3(
+				float.Parse(coords[0]),
+				float.Parse(coords[1]),
+				float.Parse(coords[2]));
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Confirms selling a merge object for its sale price.
+/// </summary>
+public class TrashcanPopup : MenuScreen
+{
+
+    [SerializeField]
+    private Text penguinSellCoinText;
+
+    private MergeableObject deletingObject;
+    public void SetData(MergeableObject deletingObject)
+    {
+        penguinSellCoinText.text = $"{deletingObject.SalePrice}";
+        this.deletingObject = deletingObject;
+    }
+
+    public override MenuScreenId ScreenId
+    {
+        get { return MenuScreenId.TrashcanPopupUI; }
+    }
+
+    public void Confirm()
+    {
+        deletingObject.baseReference.Release();
+        deletingObject.Despawn(DespawnType.ByRecycle);
+        // Between 2 and 8 coin particles, half the price; price 30 gives 8, price 1 gives 2.
+        ParticleManager.instance.SpawnBunchOfParticles(Mathf.Clamp(deletingObject.SalePrice / 2, 2, 8), "coins_particle_ui", null,
+            Vector3.zero, false, true, OnCompleteFirstCoinAnimation);
+        MenuController.instance.GoBack();
+    }
+    
+    public void Cancel()
+    {
+        MenuController.instance.GoBack();
+    }
+
+    /// <summary>
+    /// Coins are added only once the particle animation completes, not when the sale is confirmed.
+    /// </summary>
+    private void OnCompleteFirstCoinAnimation()
+    {
+        Singleton<CurrencyManager>.Instance.AddCoins(deletingObject.SalePrice);
+    }
+    
+}
