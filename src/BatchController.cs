@@ -104,6 +104,7 @@ public class BatchController : MonoBehaviour
             StopCoroutine("BatchCountDownTimer");
             StartCoroutine("BatchCountDownTimer");
             BatchEmpty?.Invoke();
+            MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.CollectBatch);
         }
     }
 
@@ -160,6 +161,7 @@ public class BatchController : MonoBehaviour
         currentSpawnTime = 0;
         currentBatch.batchTime = 0;
         BatchTimerUpdate?.Invoke(currentSpawnTime);
+        MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.AccelerateBatch);
         return secondsAccelerated;
 
     }

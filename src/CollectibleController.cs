@@ -54,6 +54,7 @@ public class CollectiblesController : MonoBehaviour
         };
 
         collectibles.Add(collectible);
+        MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.CollectToy);
         SaveManager.Instance.SaveCollectibles(collectibles);
         CollectiblePending?.Invoke(GetPendingCollectibles());
     }

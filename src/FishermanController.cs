@@ -136,6 +136,7 @@ public class FishermanController : MonoBehaviour
         }
 
         ResetFishermanInfo();
+        MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.CollectFishermanGift);
 
         // RESTART TIMER
 

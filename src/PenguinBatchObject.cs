@@ -47,6 +47,7 @@ public class PenguinBatchObject : BatchObject
             base.OnSelect(pinguBatchObject);
             MergeGridController.Instance.SpawnInRandomBase(order, MergeableType.Character);
             CurrencyManager.Instance?.AddCoins(penguinPrice);
+            MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.CollectPenguins);
         }
     }
 
@@ -64,7 +65,6 @@ public class PenguinBatchObject : BatchObject
             n = Random.Range(0, 100);
             hasPuzzlePiece = n <= PuzzleController.instance.probabilityToFindPieceInPenguins;
         }
-        hasPuzzlePiece = false;
         if (hasPuzzlePiece)
         {
             PuzzleController.instance.ReduceRemainigPieces();

@@ -41,6 +41,7 @@ public class PuzzleController : MonoBehaviour
         {
             var puzzlePiece = puzzle.GetRandomMissingPuzzlePiece();
             puzzle.SetPendingPiece(puzzlePiece);
+            MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.CollectPuzzlePiece);
             // Saved before raising the event so listeners see the persisted state.
             SaveManager.Instance.SavePuzzlesData(puzzleData);
             PuzzlePiecePending?.Invoke(puzzleData.GetPendingPiecesAmount());

@@ -63,6 +63,7 @@ public class SparkleBehavior : LeanSelectableBehaviour
 
     public void ClaimReward()
     {
+        MissionsManager.instance.UpdateMissions(GlobalData.MissionsType.CollectSparkle);
         switch (myReward.rewardType)
         {
             case GlobalData.RewardsType.Coins:

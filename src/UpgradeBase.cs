@@ -41,17 +41,14 @@ public abstract class UpgradeBase : MonoBehaviour
             return;
         }
 
-        // Balances are fixed at 10000 here and the local results are never written back.
-        int coins = 10000;
-        int diamonds = 10000;
-
+        // The price is paid from CurrencyManager's balances.
         switch (type)
         {
             case GlobalData.CURRENCY_TYPE.Coins:
-                coins = coins - data.levels[currentLevelId].coinPrice;
+                Singleton<CurrencyManager>.Instance.RemoveCoins(data.levels[currentLevelId].coinPrice);
                 break;
             case GlobalData.CURRENCY_TYPE.Diamonds:
-                diamonds = diamonds - data.levels[currentLevelId].diamondPrice;
+                Singleton<CurrencyManager>.Instance.RemoveGems(data.levels[currentLevelId].diamondPrice);
                 break;
             case GlobalData.CURRENCY_TYPE.SeeAd:
                 break;
@@ -91,8 +88,8 @@ public abstract class UpgradeBase : MonoBehaviour
             }
         }
 
-        int coins = 10000;
-        int diamonds = 10000;
+        int coins = Singleton<CurrencyManager>.Instance.TotalCoins;
+        int diamonds = Singleton<CurrencyManager>.Instance.Gems;
 
         switch (type)
         {

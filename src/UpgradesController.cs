@@ -7,6 +7,11 @@ public class UpgradesController : Singleton<UpgradesController>
     const int UPDATE_SECONDS = 1;
     private float accumulatedTime;
 
+    private void Start()
+    {
+        Initialize();
+    }
+
     private void Initialize()
     {
         foreach(UpgradeBase upgradeItem in upgradeList)

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene singleton: Instance is the one T of the open scenes, made on a new GameObject when there is none.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<T>();
+                if (instance == null)
+                {
+                    instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                }
+            }
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,119 @@
+// Stand-in for the Unity engine's 2D physics (UnityEngine): box and circle colliders that contain points, and a raycast at a point.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Collider2D : Behaviour
+    {
+        static long lastStamp;
+        [System.NonSerialized] internal long stamp;
+        public Vector2 offset { get; set; }
+        public bool isTrigger { get; set; }
+
+        internal override void OnAttached() { stamp = ++lastStamp; Engine.colliders.Add(this); }
+        internal override void OnRemoved() { Engine.colliders.Remove(this); }
+        internal override void OnLive() { stamp = ++lastStamp; }
+
+        public Vector2 center { get { return (Vector2)transform.position + offset; } }
+
+        public virtual bool OverlapPoint(Vector2 point) { return false; }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Vector2 d = point - center;
+            return System.Math.Abs(d.x) <= size.x / 2f && System.Math.Abs(d.y) <= size.y / 2f;
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+
+        public override bool OverlapPoint(Vector2 point) { return (point - center).sqrMagnitude <= radius * radius; }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool simulated { get; set; } = true;
+        public float gravityScale { get; set; } = 1f;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; set; }
+        public Vector2 point { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody2D rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody2D>() : null; } }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public const int AllLayers = ~0;
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+
+        // Tests only the origin point: the most recently enabled matching collider that contains it.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            Collider2D hit = OverlapPoint(origin, layerMask);
+            return new RaycastHit2D { collider = hit, point = hit != null ? origin : Vector2.zero };
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
+
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        {
+            Collider2D best = null;
+            foreach (Collider2D c in Engine.colliders)
+                if (c.live && ((1 << c.gameObject.layer) & layerMask) != 0 && c.OverlapPoint(point) && (best == null || c.stamp > best.stamp))
+                    best = c;
+            return best;
+        }
+    }
+
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+
+        int mask;
+        public int value { get { return mask; } set { mask = value; } }
+
+        public static implicit operator int(LayerMask m) { return m.mask; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
+
+        // Known names keep Unity's numbers; any other name gets the next free layer from 8 on.
+        public static int NameToLayer(string layerName)
+        {
+            int i = names.IndexOf(layerName);
+            if (i >= 0) return i;
+            while (names.Count < 8) names.Add(null);
+            if (names.Count >= 32) return -1;
+            names.Add(layerName);
+            return names.Count - 1;
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] ?? "" : ""; }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (string n in layerNames)
+            {
+                int l = NameToLayer(n);
+                if (l >= 0) m |= 1 << l;
+            }
+            return m;
+        }
+    }
+}
