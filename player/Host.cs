@@ -80,6 +80,8 @@ namespace Player
                         Engine.Pause(false);
                         break;
                     case "quit":
+                        // A phone app goes to the background before it is closed.
+                        Engine.Pause(true);
                         Engine.Quit();
                         return false;
                     default:

@@ -23,7 +23,6 @@ namespace UnityEngine
         public float speed = 1f;
         List<AnimEvent> events = new List<AnimEvent>();
         [System.NonSerialized] List<Pending> pending = new List<Pending>();
-        [System.NonSerialized] Dictionary<int, object> parameters = new Dictionary<int, object>();
 
         // Host-facing: when stateOrTrigger is played or set while enabled, methodName is sent to this object after `seconds` scaled by speed.
         public void AddEvent(string stateOrTrigger, string methodName, float seconds = 0.1f)
@@ -44,21 +43,10 @@ namespace UnityEngine
 
         // Playing a state replaces the current one, so its pending events are dropped.
         public void Play(string stateName) { Play(StringToHash(stateName)); }
-        public void Play(string stateName, int layer) { Play(StringToHash(stateName)); }
-        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName)); }
         public void Play(int stateNameHash) { pending.Clear(); Fire(stateNameHash); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { Play(stateNameHash); }
-        public void CrossFade(string stateName, float duration) { Play(stateName); }
 
         public void SetTrigger(string name) { Fire(StringToHash(name)); }
         public void SetTrigger(int id) { Fire(id); }
-        public void ResetTrigger(string name) { }
-        public void ResetTrigger(int id) { }
-        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && (bool)v; }
-        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
 
         public void Rebind() { pending.Clear(); }
 

@@ -9,10 +9,7 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string version { get { return "1.0"; } }
 
         // PERSISTENT_DATA_PATH, else ~/.penguin-game; created if missing.
         public static string persistentDataPath

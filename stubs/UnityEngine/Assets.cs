@@ -5,15 +5,11 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
@@ -21,7 +17,6 @@ namespace UnityEngine
         Color tint = Color.white;
         public Sprite sprite { get; set; }
         public Color color { get { return tint; } set { tint = value; } }
-        public bool flipX { get; set; }
     }
 }
 

@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
-
         internal override void OnAttached() { Engine.cameras.Add(this); }
         internal override void OnRemoved() { Engine.cameras.Remove(this); }
 

@@ -14,31 +14,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         static readonly Dictionary<Type, PropertyInfo> doneProperty = new Dictionary<Type, PropertyInfo>();
@@ -75,7 +50,6 @@ namespace UnityEngine
             if (waitObject == null) return true;
             if (waitObject is WaitForSeconds) return Engine.time >= waitUntil - 1e-6;
             if (waitObject is Coroutine) return ((Coroutine)waitObject).finished;
-            if (waitObject is CustomYieldInstruction) return !((CustomYieldInstruction)waitObject).keepWaiting;
             if (waitDone != null) return (bool)waitDone.GetValue(waitObject);
             return true;
         }
@@ -98,7 +72,7 @@ namespace UnityEngine
                 }
                 object y = top.Current;
                 PropertyInfo done = y == null ? null : DoneProperty(y.GetType());
-                if (y is IEnumerator && done == null && !(y is CustomYieldInstruction))
+                if (y is IEnumerator && done == null)
                 {
                     stack.Push((IEnumerator)y);
                     continue;

@@ -28,7 +28,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string name;
             public double due;
-            public float repeat;
             public Action action;
             public bool cancelled;
         }
@@ -180,16 +179,16 @@ namespace UnityEngine
                 Timer t = timers[i];
                 if (t.cancelled || time < t.due - 1e-6) continue;
                 if (t.owner != null && t.owner.destroyed) { t.cancelled = true; continue; }
-                if (t.repeat > 0f) t.due += t.repeat; else t.cancelled = true;
+                t.cancelled = true;
                 try { t.action(); }
                 catch (Exception e) { Debug.LogException(e); }
             }
             timers.RemoveAll(t => t.cancelled);
         }
 
-        internal static void Schedule(MonoBehaviour owner, string name, float delay, Action action, float repeat = -1f)
+        internal static void Schedule(MonoBehaviour owner, string name, float delay, Action action)
         {
-            timers.Add(new Timer { owner = owner, name = name, due = time + delay, repeat = repeat, action = action });
+            timers.Add(new Timer { owner = owner, name = name, due = time + delay, action = action });
         }
 
         internal static void CancelTimers(MonoBehaviour owner, string name)

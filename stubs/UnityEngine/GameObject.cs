@@ -105,19 +105,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
@@ -189,14 +176,6 @@ namespace UnityEngine
                 Transform t = go.transformRef.Find(string.Join("/", path, 1, path.Length - 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.objects)
-                if (!go.destroyed && go.activeInHierarchy && go.tag == tag) return go;
             return null;
         }
     }

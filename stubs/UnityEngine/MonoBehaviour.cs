@@ -63,10 +63,9 @@ namespace UnityEngine
                 if (ReferenceEquals(c.owner, this)) c.finished = true;
         }
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
-            Engine.Schedule(this, methodName, time, () => LifeCycle.CallByName(this, methodName, null), repeatRate);
+            Engine.Schedule(this, methodName, time, () => LifeCycle.CallByName(this, methodName, null));
         }
 
         public void CancelInvoke() { Engine.CancelTimers(this, null); }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's Object (UnityEngine); a plain replacement so the game's scripts run.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -60,7 +59,6 @@ namespace UnityEngine
             if (t > 0f) Engine.Schedule(null, null, t, () => Destroy(obj));
             else Engine.Destroy(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -82,18 +80,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (GameObject go in Engine.objects)
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T) found.Add((T)(object)c);
-            }
-            return found.ToArray();
         }
     }
 }

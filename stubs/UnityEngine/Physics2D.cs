@@ -8,7 +8,6 @@ namespace UnityEngine
         static long lastStamp;
         [System.NonSerialized] internal long stamp;
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
 
         internal override void OnAttached() { stamp = ++lastStamp; Engine.colliders.Add(this); }
         internal override void OnRemoved() { Engine.colliders.Remove(this); }
@@ -30,35 +29,22 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-
-        public override bool OverlapPoint(Vector2 point) { return (point - center).sqrMagnitude <= radius * radius; }
-    }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool simulated { get; set; } = true;
-        public float gravityScale { get; set; } = 1f;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public float distance { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody2D>() : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
@@ -70,9 +56,7 @@ namespace UnityEngine
             return new RaycastHit2D { collider = hit, point = hit != null ? origin : Vector2.zero };
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        static Collider2D OverlapPoint(Vector2 point, int layerMask)
         {
             Collider2D best = null;
             foreach (Collider2D c in Engine.colliders)
@@ -102,8 +86,6 @@ namespace UnityEngine
             names.Add(layerName);
             return names.Count - 1;
         }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] ?? "" : ""; }
 
         public static int GetMask(params string[] layerNames)
         {

@@ -2,7 +2,6 @@
 // objects (RegisterScene, host-facing); build index = registration order. Objects made during a build belong to that scene.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -45,16 +44,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded { get { return SceneManager.InfoFor(handle) != null && handle > 0; } }
         public bool IsValid() { return handle != 0; }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> roots = new List<GameObject>();
-            foreach (GameObject go in Engine.objects)
-                if (!go.destroyed && go.transform.parent == null && go.sceneHandle == handle) roots.Add(go);
-            return roots.ToArray();
-        }
-
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-
         public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
         public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
         public override bool Equals(object other) { return other is Scene && ((Scene)other).handle == handle; }
@@ -78,11 +67,7 @@ namespace UnityEngine.SceneManagement
         static Info active, building;
         static int lastHandle;
 
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-
         public static int sceneCount { get { return loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return registered.Count; } }
 
         // Host-facing: adds a scene to the build list; build makes its objects.
         public static void RegisterScene(string name, Action build)
@@ -116,8 +101,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneAt(int index) { return new Scene { handle = loaded[index].handle }; }
         public static Scene GetActiveScene() { return new Scene { handle = active == null ? 0 : active.handle }; }
-        public static Scene GetSceneByName(string name) { Info i = loaded.Find(s => s.name == name); return new Scene { handle = i == null ? 0 : i.handle }; }
-        public static Scene GetSceneByBuildIndex(int index) { Info i = loaded.Find(s => s.buildIndex == index); return new Scene { handle = i == null ? 0 : i.handle }; }
 
         public static bool SetActiveScene(Scene scene)
         {
@@ -155,7 +138,7 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (GameObject go in Engine.objects.ToArray())
                     if (!go.destroyed && go.transform.parent == null && go.sceneHandle != DontDestroyHandle) Object.Destroy(go);
-                foreach (Info old in loaded.ToArray()) { loaded.Remove(old); if (sceneUnloaded != null) sceneUnloaded(new Scene { handle = old.handle }); }
+                loaded.Clear();
                 active = null;
             }
             Info info = new Info { handle = ++lastHandle, name = registered[index].Key, buildIndex = index };
@@ -165,7 +148,6 @@ namespace UnityEngine.SceneManagement
             building = info;
             try { registered[index].Value(); }
             finally { building = outer; }
-            if (sceneLoaded != null) sceneLoaded(new Scene { handle = info.handle }, mode);
         }
 
         static AsyncOperation Unload(Info info)
@@ -175,7 +157,6 @@ namespace UnityEngine.SceneManagement
                 if (!go.destroyed && go.transform.parent == null && go.sceneHandle == info.handle) Object.Destroy(go);
             loaded.Remove(info);
             if (active == info) active = loaded.Count > 0 ? loaded[0] : null;
-            if (sceneUnloaded != null) sceneUnloaded(new Scene { handle = info.handle });
             AsyncOperation op = new AsyncOperation();
             op.Finish();
             return op;

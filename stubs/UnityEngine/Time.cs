@@ -10,7 +10,5 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI, CanvasGroup): plain state holders, nothing is drawn.
-using UnityEngine.Events;
-
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
@@ -8,7 +6,6 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }
 
@@ -18,7 +15,6 @@ namespace UnityEngine.UI
     {
         Color tint = Color.white;
         public Color color { get { return tint; } set { tint = value; } }
-        public bool raycastTarget { get; set; } = true;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -26,14 +22,12 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
     }
 
     public class Selectable : MonoBehaviour
@@ -49,12 +43,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        [field: System.NonSerialized] public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 }
 
 namespace UnityEngine.EventSystems
