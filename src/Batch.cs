@@ -132,7 +132,7 @@ public class Batch
         CheckKeyBatch(batchData);
         
         var batchConfiguration = batchData.GetBatchPenguins(Singleton<GameDataManager>.Instance.GetWorldSavedData().PenguinsData.MaxGridPenguinsValue,
-            batchData.keyBatches[currentKeyBatch].penguinsPerBatch,
+            Mathf.CeilToInt(currentBatchQuantity),
             Singleton<GameDataManager>.Instance.GetWorldSavedData().PenguinsData.MaxUnlockedPenguinOrder);
             
         for (int i = 0; i < batchConfiguration.Count; i++)

@@ -54,6 +54,9 @@ public abstract class UpgradeBase : MonoBehaviour
                 break;
         }
 
+        // Runs before currentLevelId moves, so a levelled upgrade reads the level it just bought.
+        OnPurchasedUpgrade();
+
         // Reactivable upgrades count activations and keep their level; others advance one level.
         if(IsUpgradeReactivable)
         {
@@ -63,9 +66,6 @@ public abstract class UpgradeBase : MonoBehaviour
         {
             currentLevelId++;
         }
-
-        // Runs after currentLevelId moves, so a levelled upgrade reads the level it just reached.
-        OnPurchasedUpgrade();
     }
 
     public bool CanBePurchasedBy(GlobalData.CURRENCY_TYPE type)

@@ -11,7 +11,7 @@ public class UpgradePermanent : UpgradeBase
 
     protected override void OnPurchasedUpgrade()
     {
-        // Takes the value of the level reached by the purchase.
+        // Takes the value of the level bought by the purchase.
         upgradeValue = CurrentLevel.upgradeValue;
         isUpgradeActived = true;
     }

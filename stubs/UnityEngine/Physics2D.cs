@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's 2D physics (UnityEngine): box and circle colliders that contain points, and a raycast at a point.
+// Stand-in for the Unity engine's 2D physics (UnityEngine): box colliders that contain points, and a raycast at a point.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -178,6 +178,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetAll()
         {
+            registered.Clear();
             loaded.Clear();
             loading.Clear();
             active = building = null;

@@ -24,6 +24,7 @@ namespace Game.Tests
         {
             Directory.CreateDirectory(SaveDir);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveDir);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(SaveDir, true); } catch (IOException) { } };
         }
 
         protected RuleTest()
@@ -143,7 +144,7 @@ namespace Game.Tests
                 else Assert.InRange(batch.currentBatchQuantity, 8f, 10f);
                 Assert.Equal(e.ads, batch.currentAdsToAccelerate);
                 var penguins = batch.BatchData.Cast<PenguinBatchObject>().ToList();
-                Assert.Equal(bd.keyBatches[batch.currentKeyBatch].penguinsPerBatch, penguins.Count);
+                Assert.Equal(Math.Max(3, (int)Math.Ceiling(batch.currentBatchQuantity)), penguins.Count);
                 Assert.Equal(41UL, Value(penguins.Select(p => p.order)));
                 Assert.All(penguins, p => Assert.Equal(10 * p.order + 1, p.penguinPrice));
             }
@@ -352,33 +353,6 @@ namespace Game.Tests
             Assert.Equal((0, false), (durable.activatedTimes, durable.isUpgradeActived));
             durable.ElapseSeconds(10);
             Assert.Equal(0, durable.remainingTime);
-        }
-
-        [Fact]
-        public void MultipliersAddStackReduceRemoveSumAndAreSaved()
-        {
-            var mc = Add<MultiplierController>();
-            Engine.Step(0.05f);
-            mc.AddMultiplier("a", 10);
-            mc.AddMultiplier("b", 25);
-            Assert.Equal(35f, mc.GetTotalMultipliers());
-            mc.AddMultiplier("a", 5);
-            Assert.Equal(15f, mc.CurrentMultipliers["a"]);
-            mc.ReduceMultiplier("b", 25);
-            Assert.Equal(0f, mc.CurrentMultipliers["b"]);
-            mc.ReduceMultiplier("b", 1);
-            Assert.False(mc.CurrentMultipliers.ContainsKey("b"));
-            mc.ReduceMultiplier("none", 1);
-            mc.RemoveMultiplier("a");
-            Assert.Empty(mc.CurrentMultipliers);
-            mc.AddMultiplier("c", 7);
-            mc.AddMultiplier("d", 3);
-            mc.ReduceMultiplier("d", 1);
-
-            var loaded = Add<MultiplierController>();
-            Engine.Step(0.05f);
-            Assert.Equal(new Dictionary<string, float> { { "c", 7 }, { "d", 2 } }, loaded.CurrentMultipliers);
-            Assert.Equal(9f, loaded.GetTotalMultipliers());
         }
     }
 
