@@ -89,7 +89,7 @@ namespace Player
                         break;
                 }
             }
-            catch (Exception exception) when (exception is HostException || exception is IndexOutOfRangeException || exception is FormatException)
+            catch (Exception exception)
             {
                 Console.WriteLine("Error: " + exception.Message);
             }
