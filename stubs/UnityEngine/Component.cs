@@ -57,7 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return live; } }
 
         internal void Activate()
         {

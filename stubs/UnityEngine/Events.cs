@@ -1,16 +1,5 @@
 // Stand-in for the Unity engine's events (UnityEngine.Events); a plain replacement so the game's scripts run.
-using System.Collections.Generic;
-
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-    }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
             LifeCycle.Call(Life.OnDisable, this);
         }
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's 2D physics (UnityEngine): box colliders that contain points, and a raycast at a point.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -32,7 +31,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public bool isKinematic { get; set; }
     }
 
     public struct RaycastHit2D
@@ -68,34 +66,9 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
 
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
-
-        // Known names keep Unity's numbers; any other name gets the next free layer from 8 on.
-        public static int NameToLayer(string layerName)
-        {
-            int i = names.IndexOf(layerName);
-            if (i >= 0) return i;
-            while (names.Count < 8) names.Add(null);
-            if (names.Count >= 32) return -1;
-            names.Add(layerName);
-            return names.Count - 1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) m |= 1 << l;
-            }
-            return m;
-        }
     }
 }

@@ -41,8 +41,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { SceneManager.Info i = SceneManager.InfoFor(handle); return i == null ? null : i.name; } }
         public int buildIndex { get { SceneManager.Info i = SceneManager.InfoFor(handle); return i == null ? -1 : i.buildIndex; } }
-        public bool isLoaded { get { return SceneManager.InfoFor(handle) != null && handle > 0; } }
-        public bool IsValid() { return handle != 0; }
 
         public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
         public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
