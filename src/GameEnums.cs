@@ -43,7 +43,7 @@ public enum SpawnType
     ByMerge,
     ByOpenGiftbox,
     ByDefault,
-    Loaded
+    Loaded = ByDefault
 }
 
 public enum DespawnType

@@ -40,7 +40,8 @@ public class Pingu : MergeableObject
 
     public override bool CanMerge(MergeableObject other)
     {
-        return other != this && other.MergeableType == MergeableType && other.Order == Order;
+        return other != this && other.MergeableType == MergeableType && other.Order == Order
+            && Singleton<PingusManager>.Instance.GetPenguinDataByOrder(Order + 1) != null;
     }
 
     public override void SetTargeted(bool isTargeted)

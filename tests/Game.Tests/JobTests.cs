@@ -69,11 +69,11 @@ public class JobTests : IDisposable
     static string SecondsAgo(int seconds) => DateTime.UtcNow.AddSeconds(-seconds).Ticks.ToString();
 
     // World 0, the first `bought` of its 12 floaties bought and empty.
-    static (string, object) World(int bought = 6, int coins = 0, int gems = 0, int maxOrder = -1, ulong maxGrid = 0) => ("World_0", new
+    static (string, object) World(int bought = 6, int coins = 0, int gems = 0, int maxOrder = -1, ulong maxGrid = 0, ulong arrived = 0) => ("World_0", new
     {
         idWorld = 0, isUnlocked = true, gems, coinsData = new { totalCoins = coins },
         roomData = new { mergeBases = Enumerable.Range(0, 12).Select(i => new { bought = i < bought, hasMergeable = false, mergeableOrder = 0, mergeableType = 0 }) },
-        penguinsData = new { MaxUnlockedPenguinOrder = maxOrder, MaxGridPenguinsValue = maxGrid },
+        penguinsData = new { MaxUnlockedPenguinOrder = maxOrder, MaxGridPenguinsValue = maxGrid, ArrivedPenguinsValue = arrived },
     });
 
     // The saved batch: its countdown runs when it has no penguins, else they wait on the scooter.
@@ -506,7 +506,8 @@ public class JobTests : IDisposable
     [Fact]
     public void Job24_SaveAndOfflineTime()
     {
-        string save = NewSave(World(gems: 3));
+        // Past the first floatie unlock (grid value 8, Base6 bought): the restored penguins must not look like new arrivals.
+        string save = NewSave(World(bought: 7, gems: 3, maxGrid: 8, arrived: 8));
         string before = Screens(Play(save, [.. Taps(5), "call GoToFishermanButton ChangeRoom", "call Fisherman StartFishingAction", "call GoToMainRoomButton ChangeRoom",
             .. Open("MissionsButton"), "screen"]))[0];
         Seed(save, ("OfflineTimeLastTime", SecondsAgo(600)));

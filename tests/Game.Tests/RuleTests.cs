@@ -207,6 +207,22 @@ namespace Game.Tests
         }
     }
 
+    public class MergeRules : RuleTest
+    {
+        [Fact]
+        public void PenguinsMergeWithTheirOwnOrderWhileANextOrderExists()
+        {
+            Penguins(2);
+            Pingu Make<T>(int order) where T : Pingu { return Player.SceneBuilder.Wire(Add<T>(), "order", order); }
+            Pingu low = Make<Pingu>(1), top = Make<Pingu>(2);
+            Assert.True(low.CanMerge(Make<Pingu>(1)));
+            Assert.False(low.CanMerge(low));
+            Assert.False(low.CanMerge(top));
+            Assert.False(low.CanMerge(Make<PinguGiftBox>(1)));
+            Assert.False(top.CanMerge(Make<Pingu>(2)));   // no order 3: the drag swaps them
+        }
+    }
+
     public class EconomyRules : RuleTest
     {
         [Fact]
