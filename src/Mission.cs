@@ -51,6 +51,7 @@ public class Mission
             case GlobalData.RewardsType.PuzzlePiece:
                 {
                     PuzzleController.instance.SetRandomPiecePending();
+                    PuzzleController.instance.ReduceRemainigPieces();
                     break;
                 }
             case GlobalData.RewardsType.Gems:

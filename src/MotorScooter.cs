@@ -15,7 +15,7 @@ public class MotorScooter : MonoBehaviour
 
     private void Awake()
     {
-        BatchController.instance.BatchArrived += SpawnBatch;
+        BatchController.instance.BatchArrived += () => SpawnBatch(false);
         BatchController.instance.DataLoaded += OnBatchDataLoaded;
         collectibleInScooter.CollectibleTapped += OnCollectibleTapped;
     }
@@ -24,7 +24,7 @@ public class MotorScooter : MonoBehaviour
     {
         if (!BatchController.instance.CurrentBatch.IsEmpty())
         {
-            SpawnBatch();
+            SpawnBatch(true);
         }
         else
         {
@@ -34,13 +34,14 @@ public class MotorScooter : MonoBehaviour
 
     /// <summary>
     /// A batch that arrives while the data loads is announced twice, so objects already spawned are skipped.
+    /// A loaded batch comes back as saved: its pieces were rolled and counted when it arrived (saved batches hold penguins only).
     /// </summary>
-    private void SpawnBatch()
+    private void SpawnBatch(bool loaded)
     {
         foreach (BatchObject batchObject in BatchController.instance.CurrentBatch.BatchData.Except(spawnedBatchObjects).ToList())
         {
             spawnedBatchObjects.Add(batchObject);
-            GameObject batchGameObject = batchObject.OnSpawn();
+            GameObject batchGameObject = loaded ? PoolManager.Instance.Pools["MotorScooterPingu"].Spawn() : batchObject.OnSpawn();
             batchGameObject.name = "ScooterPingu" + batchObject.id;
             batchGameObject.transform.localScale = Vector3.one;
             batchGameObject.transform.position = transform.position + Vector3.right * separation * batchObject.id;

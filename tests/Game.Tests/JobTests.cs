@@ -382,14 +382,22 @@ public class JobTests : IDisposable
     [Fact]
     public void Job16_PuzzlePieces()
     {
+        // One of the 18 pieces rides a penguin on the scooter; the fisherman's and the finished mission's rewards are pieces.
+        object claimed = new { goalAmount = 1, currentAmount = 1, hasClaimedReward = true };
         string save = NewSave(Batch(Long, new { hasPuzzlePiece = true, order = 0, penguinPrice = 1, id = 0, type = 0 }), ("HasUsedFisherman", 1),
-            ("FishermanInfo", new { remainingTime = 0, rewardInfo = new { rewardType = (int)RewardsType.PuzzlePiece } }));
-        Play(save, out var s, ["screen", "tap ScooterPingu0", "tick 0.3", "screen", "call GoToFishermanButton ChangeRoom", .. FishTaps, "tick 0.3", "screen"]);
+            ("FishermanInfo", new { remainingTime = 0, rewardInfo = new { rewardType = (int)RewardsType.PuzzlePiece } }),
+            ("Puzzles", new { puzzles = new[] { "Iceberg", "Igloo" }.Select(n => new { puzzleName = n, puzzlePieces = Enumerable.Range(0, 9).Select(i => new { index = i }) }), remainingPiecesAmount = 17 }),
+            ("CurrentMission", new { subMissions = new[] { claimed, claimed, claimed }, remainingTime = 3600, rewardType = (int)RewardsType.PuzzlePiece, rewardAmount = 1 }));
+        Play(save);   // a restart with the piece still on the scooter counts nothing
+        Assert.Equal(17, (int)Saved(save, "Puzzles")["remainingPiecesAmount"]);
+        Play(save, out var s, ["screen", "tap ScooterPingu0", "tick 0.3", "screen", "call GoToFishermanButton ChangeRoom", .. FishTaps, "tick 0.3", "screen",
+            "call GoToMainRoomButton ChangeRoom", .. Open("MissionsButton"), "call MissionsUI ClaimReward", "tick 0.3", "screen"]);
         Lacks(s[0], "PendingPuzzlesCount");
         Shows(s[1], "PendingPuzzlesCount: 1", "button PendingPuzzlesButton(Clone): on");   // from the penguin
         Shows(s[2], "PendingPuzzlesCount: 2", "RewardAmountText: x1");   // from the fisherman
+        Shows(s[3], "PendingPuzzlesCount: 3");   // from the mission
         JObject puzzles = Saved(save, "Puzzles");
-        Assert.Equal((16, 2), ((int)puzzles["remainingPiecesAmount"], puzzles["puzzles"].Sum(p => p["pendingPieces"].Count())));
+        Assert.Equal((15, 3), ((int)puzzles["remainingPiecesAmount"], puzzles["puzzles"].Sum(p => p["pendingPieces"].Count())));
     }
 
     [Fact]
