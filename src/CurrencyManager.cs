@@ -68,6 +68,9 @@ using UnityEngine;
             // coinsData is null until a world has loaded, so coin calls made before that fail.
             coinsData = GameDataManager.Instance.GetWorldSavedData().CoinsData;
             Gems = GameDataManager.Instance.Diamonds;
+            // The multipliers' total is taken once the world has loaded and again on every change.
+            GetCurrentMultipliers();
+            MultiplierController.instance.MultiplierChange += OnMulitplierChange;
         }
 
         private void GetCurrentMultipliers()

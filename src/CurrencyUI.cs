@@ -24,7 +24,9 @@ public class CurrencyUI : MonoBehaviour
     private void OnGemsChanged(int gems, int amount)
     {
         // Gains above 1 scramble into the new value. A change of 1 or less, including spending, is
-        // set instantly. With SetSpeedBased the 2 is a speed, not seconds.
+        // set instantly. With SetSpeedBased the 2 is a speed, not seconds. A running scramble is
+        // stopped first, so an older value never ends over a newer one.
+        DOTween.Kill(gemsText);
         if (amount > 1)
         {
             gemsText.DOText(gems.ToString(), 2f, false, ScrambleMode.Numerals, "1234567890").SetSpeedBased();
@@ -37,6 +39,7 @@ public class CurrencyUI : MonoBehaviour
 
     private void OnCoinsChanged(int coins, int amount)
     {
+        DOTween.Kill(coinsText);
         if (amount > 1)
         {
             coinsText.DOText(coins.ToString(), 2f, false, ScrambleMode.Numerals, "1234567890").SetSpeedBased();

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using GlobalData;
 using Newtonsoft.Json;
@@ -536,7 +537,9 @@ public class InProcessJobTests : RuleTest
     public void Job19_Multipliers()
     {
         var m = Add<MultiplierController>();
-        Engine.Step(0.05f);   // Start loads the saved ones
+        var currency = Singleton<CurrencyManager>.Instance;
+        Player.SceneBuilder.Wire(Singleton<GameDataManager>.Instance, "allWorldsAssetReferences", Player.SceneBuilder.Data<AllWorldsAssetRefSO>("AllWorlds"));
+        for (int i = 0; i < 10; i++) Engine.Step(0.05f);   // Start loads the saved ones, then the world loads
         m.AddMultiplier("coins", 10);
         m.AddMultiplier("scooter", 25);
         m.AddMultiplier("coins", 5);
@@ -544,6 +547,7 @@ public class InProcessJobTests : RuleTest
         m.AddMultiplier("event", 50);
         m.RemoveMultiplier("event");
         Assert.Equal(35f, m.GetTotalMultipliers());
+        Assert.Equal(35f, typeof(CurrencyManager).GetField("currentMultiplier", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(currency));
 
         var loaded = Add<MultiplierController>();
         Engine.Step(0.05f);

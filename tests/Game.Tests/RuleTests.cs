@@ -13,8 +13,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Every test starts with no objects and an empty PlayerPrefs file in one temp folder for the
-    /// whole run (set before anything reads Application.persistentDataPath).
+    /// Every test starts with no objects, no listeners of the world's events and an empty PlayerPrefs
+    /// file in one temp folder for the whole run (set before anything reads Application.persistentDataPath).
     /// </summary>
     public abstract class RuleTest : IDisposable
     {
@@ -31,6 +31,9 @@ namespace Game.Tests
         {
             Engine.Reset();
             PlayerPrefs.DeleteAll();
+            // Scripts of an earlier test would still hear the world's static events.
+            foreach (string name in new[] { "OnStartChangingWorld", "OnEndLoadingWorld" })
+                typeof(GameDataManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         public void Dispose() { Engine.Reset(); }
@@ -225,6 +228,23 @@ namespace Game.Tests
 
     public class EconomyRules : RuleTest
     {
+        [Fact]
+        public void CurrencyCountersEndOnTheBalanceAfterOverlappingChanges()
+        {
+            var cm = Currency(1100, 0);
+            var ui = Add<CurrencyUI>();
+            ui.coinsText = new GameObject("CoinsText").AddComponent<UnityEngine.UI.Text>();
+            ui.gemsText = new GameObject("GemsText").AddComponent<UnityEngine.UI.Text>();
+            Engine.Step(0.05f);   // Start listens
+            cm.RemoveCoins(100);   // scrambles into 1000 for 2 s
+            cm.AddGems(50);
+            Engine.Advance(0.25f);
+            cm.RemoveCoins(1000);   // into 0, done sooner
+            cm.RemoveGems(1);   // set at once
+            Engine.Advance(5f);
+            Assert.Equal(("0", "49"), (ui.coinsText.text, ui.gemsText.text));
+        }
+
         [Fact]
         public void CurrencyConvertsRemovesAndChecksBalances()
         {
