@@ -66,7 +66,7 @@ namespace Player
             batchTimer.timerHolder = Make("TimerHolder", batchTimer.transform);
             batchTimer.timerText = MakeText("BatchTimerText", batchTimer.timerHolder.transform);
             batchTimer.timerAnimator = batchTimer.timerHolder.AddComponent<Animator>();
-            batchTimer.accelerateButton = MakeButton("AccelerateButton", batchTimer.transform);
+            batchTimer.accelerateButton = MakeButton("AccelerateButton", batchTimer.transform).OnClick(batchTimer.ShowAcceleratorPopUp);
             batchTimer.accelerateButton.gameObject.AddComponent<BatchAcceleratorUI>();
             batchTimer.accelerateButtonImage = Make("AccelerateButtonImage", batchTimer.accelerateButton.transform);
             batchTimer.tutorialHand = Make("AccelerateTutorialHand", batchTimer.transform);
@@ -77,7 +77,7 @@ namespace Player
             MakeMenuButton("MissionsButton", contents, MenuScreenId.MissionsUI);
             MakeMenuButton("ShopButton", contents, MenuScreenId.InAppStoreUI);
             MakeMenuButton("MenuButton", contents, MenuScreenId.MenuUI);
-            MakeButton("GoToFishermanButton", contents).gameObject.AddComponent<ChangeCameraRoomButton>().roomToChange = CameraRoomsIndex.FishermanRoom;
+            MakeRoomButton("GoToFishermanButton", contents, CameraRoomsIndex.FishermanRoom);
         }
 
         private void MakeReduceBatchTimer()
@@ -86,7 +86,7 @@ namespace Player
             reduceTimer.cameraRoomItBelongs = CameraRoomsIndex.MainRoom;
             reduceTimer.reduceTimerAnimator = reduceTimer.gameObject.AddComponent<Animator>();
             reduceTimer.reduceTimerAnimator.AddEvent("Out_Accelerate", "OnEndAnimationFinished", 0.3f);
-            reduceTimer.reduceBatchTimerButton = MakeButton("ReduceTimerButton", reduceTimer.transform).gameObject;
+            reduceTimer.reduceBatchTimerButton = MakeButton("ReduceTimerButton", reduceTimer.transform).OnClick(reduceTimer.ReduceTimer).gameObject;
             reduceTimer.reduceBatchTimerButton.SetActive(false);
             reduceTimer.handTutorial = Make("ReduceTimerHand", reduceTimer.transform);
         }
@@ -98,13 +98,14 @@ namespace Player
             fishermanUI.roomUI = roomUI;
             fishermanUI.uiAnimator = roomUI.gameObject.AddComponent<Animator>();
             fishermanUI.fishermanRemainingTimeText = MakeText("FishermanTimeText", contents);
-            fishermanUI.claimButton = MakeButton("ClaimButton", contents).gameObject;
+            fishermanUI.claimButton = MakeButton("ClaimButton", contents).OnClick(fishermanUI.TapToClaimReward).gameObject;
             fishermanUI.claimButton.SetActive(false);
-            fishermanUI.duplicateButton = MakeButton("DuplicateButton", contents).gameObject;
+            fishermanUI.duplicateButton = MakeButton("DuplicateButton", contents).OnClick(fishermanUI.DuplicateReward).gameObject;
+            fishermanUI.duplicateButton.SetActive(false);
             fishermanUI.duplicateRemainingTimeText = MakeText("DuplicateTimeText", contents);
             fishermanUI.startFishingFrame = Make("StartFishingFrame", contents);
-            MakeButton("StartFishingButton", fishermanUI.startFishingFrame.transform);
-            MakeButton("AccelerateFishermanButton", contents);
+            MakeButton("StartFishingButton", fishermanUI.startFishingFrame.transform).OnClick(fishermanUI.StartFishingAction);
+            MakeButton("AccelerateFishermanButton", contents).OnClick(fishermanUI.AccelerateTimer);
             fishermanUI.rewardAmountText = MakeText("RewardAmountText", contents);
             fishermanUI.rewardImage = MakeImage("RewardImage", contents);
             fishermanUI.puzzleSprite = Blank<Sprite>("puzzle_piece");
@@ -113,7 +114,15 @@ namespace Player
             MakeSecureRewardButton("SecureCoinsButton", contents, RewardsType.Coins);
             MakeSecureRewardButton("SecureCollectibleButton", contents, RewardsType.Collectible);
             MakeSecureRewardButton("SecurePuzzleButton", contents, RewardsType.PuzzlePiece);
-            MakeButton("GoToMainRoomButton", contents).gameObject.AddComponent<ChangeCameraRoomButton>().roomToChange = CameraRoomsIndex.MainRoom;
+            MakeRoomButton("GoToMainRoomButton", contents, CameraRoomsIndex.MainRoom);
+        }
+
+        private void MakeRoomButton(string name, Transform parent, CameraRoomsIndex room)
+        {
+            Button button = MakeButton(name, parent);
+            ChangeCameraRoomButton roomButton = button.gameObject.AddComponent<ChangeCameraRoomButton>();
+            roomButton.roomToChange = room;
+            button.OnClick(roomButton.ChangeRoom);
         }
 
         private void MakeSecureRewardButton(string name, Transform parent, RewardsType rewardType)
@@ -124,18 +133,23 @@ namespace Player
             rewardUI.originalSprite = button.image.sprite;
             rewardUI.askingSprite = Blank<Sprite>("reward_button_asking");
             rewardUI.rewardType = rewardType;
+            button.OnClick(rewardUI.OnButtonClick);
             rewardUI.askingPriceText = MakeText(name.Replace("Button", "Price"), button.transform, "2").gameObject;
             rewardUI.gemImage = MakeImage(name.Replace("Button", "Gem"), button.transform).gameObject;
         }
 
         private void MakeMenuButton(string name, Transform parent, MenuScreenId screenId)
         {
-            MakeButton(name, parent).gameObject.AddComponent<MenuButton>().menuId = screenId;
+            Button button = MakeButton(name, parent);
+            MenuButton menuButton = button.gameObject.AddComponent<MenuButton>();
+            menuButton.menuId = screenId;
+            button.OnClick(menuButton.OnButtonClick);
         }
 
         private void MakeBackButton(string name, MenuScreen screen)
         {
-            MakeButton(name, screen.transform).gameObject.AddComponent<BackButton>();
+            Button button = MakeButton(name, screen.transform);
+            button.OnClick(button.gameObject.AddComponent<BackButton>().OnClickButton);
         }
 
         #region Screens
@@ -151,8 +165,8 @@ namespace Player
             PinguCardUI pinguCard = MakeScreen<PinguCardUI>("PinguCardUI", screensParent);
             MakeBackButton("PinguCardBackButton", pinguCard);
             menuController.screens.Add(pinguCard);
-            MakeButton("TrashcanConfirmButton", trashcanPopup.transform);
-            MakeButton("TrashcanCancelButton", trashcanPopup.transform);
+            MakeButton("TrashcanConfirmButton", trashcanPopup.transform).OnClick(trashcanPopup.Confirm);
+            MakeButton("TrashcanCancelButton", trashcanPopup.transform).OnClick(trashcanPopup.Cancel);
         }
 
         private AcceleratorPopUp MakeAcceleratorPopUp()
@@ -161,35 +175,36 @@ namespace Player
             popUp.priceText = MakeText("AcceleratorPriceText", popUp.transform);
             popUp.remainingTimeText = MakeText("AcceleratorTimeText", popUp.transform);
             popUp.remainingAdsCounter = MakeText("AcceleratorAdsText", popUp.transform);
-            popUp.adButton = MakeButton("AdButton", popUp.transform);
-            popUp.gemButton = MakeButton("GemButton", popUp.transform);
+            popUp.adButton = MakeButton("AdButton", popUp.transform).OnClick(popUp.TryToAccelerateWithAd);
+            popUp.gemButton = MakeButton("GemButton", popUp.transform).OnClick(popUp.AccelerateBatchWithGems);
             popUp.normalAdButton = Blank<Sprite>("ad_button");
             popUp.blockedAdButton = Blank<Sprite>("ad_button_blocked");
             popUp.normalGemButton = Blank<Sprite>("gem_button");
             popUp.blockedGemButton = Blank<Sprite>("gem_button_blocked");
-            MakeButton("AcceleratorCloseButton", popUp.transform);
+            MakeButton("AcceleratorCloseButton", popUp.transform).OnClick(popUp.CloseAcceleratorPopUp);
             return popUp;
         }
 
         private IAPPopUp MakeIAPPopUp()
         {
             IAPPopUp popUp = MakeScreen<IAPPopUp>("IAPPopUp", screensParent);
-            popUp.buttonConvertGemsButton = MakeButton("ConvertGemsButton", popUp.transform);
+            popUp.buttonConvertGemsButton = MakeButton("ConvertGemsButton", popUp.transform).OnClick(popUp.TurnGemsIntoCoins);
             foreach (StoreProduct product in System.Enum.GetValues(typeof(StoreProduct)))
             {
-                MakeButton(product + "Button", popUp.transform);
+                MakeButton(product + "Button", popUp.transform).OnClick(() => popUp.BuyProduct((int)product));
             }
-            MakeButton("IAPCloseButton", popUp.transform);
+            MakeButton("IAPCloseButton", popUp.transform).OnClick(popUp.CloseIAPPopUp);
             return popUp;
         }
 
         private MENUPopup MakeMENUPopup()
         {
             MENUPopup popUp = MakeScreen<MENUPopup>("MENUPopup", screensParent);
-            MakeButton("DeleteSaveButton", popUp.transform);
+            MakeButton("DeleteSaveButton", popUp.transform).OnClick(popUp.OnClickDeleteSavegame);
             MakeMenuButton("SettingsButton", popUp.transform, MenuScreenId.SettingsUI);
-            MakeButton("CloseAllButton", popUp.transform).gameObject.AddComponent<CloseAllButton>();
-            MakeButton("MenuCloseButton", popUp.transform);
+            Button closeAll = MakeButton("CloseAllButton", popUp.transform);
+            closeAll.OnClick(closeAll.gameObject.AddComponent<CloseAllButton>().OnClickCloseAllButton);
+            MakeButton("MenuCloseButton", popUp.transform).OnClick(popUp.CloseMENUPopUp);
             return popUp;
         }
 
@@ -200,7 +215,7 @@ namespace Player
             missions.subMissionsCounterText = MakeText("MissionsCounterText", missions.transform);
             missions.rewardImage = MakeImage("MissionsRewardImage", missions.transform);
             missions.rewardAmountText = MakeText("MissionsRewardText", missions.transform);
-            missions.claimRewardButton = MakeButton("MissionsClaimButton", missions.transform);
+            missions.claimRewardButton = MakeButton("MissionsClaimButton", missions.transform).OnClick(missions.ClaimReward);
             missions.coinSprite = Blank<Sprite>("coin");
             missions.gemSprite = Blank<Sprite>("gem");
             missions.puzzleSprite = Blank<Sprite>("puzzle_piece");
@@ -213,7 +228,7 @@ namespace Player
                 row.counterText = MakeText(name + "Counter", row.transform);
                 row.rewardAmountText = MakeText(name + "Reward", row.transform);
                 row.rewardImage = MakeImage(name + "RewardImage", row.transform);
-                row.claimButton = MakeButton(name + "ClaimButton", row.transform);
+                row.claimButton = MakeButton(name + "ClaimButton", row.transform).OnClick(row.ClaimReward);
                 missions.subMissionsUI.Add(row);
             }
             MakeBackButton("MissionsBackButton", missions);
@@ -226,7 +241,7 @@ namespace Player
             floatieUI.newFlotiAnimator = floatieUI.gameObject.AddComponent<Animator>();
             Wire(floatieUI, "flotiImage", MakeImage("NewFloatieImage", floatieUI.transform));
             MakeText("NewFloatieTitle", floatieUI.transform, "New floatie!");
-            MakeButton("NewFloatieOkButton", floatieUI.transform);
+            MakeButton("NewFloatieOkButton", floatieUI.transform).OnClick(floatieUI.OnOkButtonClick);
             return floatieUI;
         }
 
@@ -246,7 +261,7 @@ namespace Player
                 row.unknowPinguSprite = Blank<Sprite>("unknown_pingu");
                 pinguUI.penguinObjects.Add(row);
             }
-            MakeButton("NewPinguCloseButton", pinguUI.transform);
+            MakeButton("NewPinguCloseButton", pinguUI.transform).OnClick(pinguUI.CloseWindow);
             return pinguUI;
         }
 
@@ -262,7 +277,7 @@ namespace Player
                 {
                     string name = "StoreSlot" + c + "_" + s;
                     slots[s] = Make<PenguinStoreSlot>(name, categories[c].transform);
-                    Button buyButton = MakeButton(name + "BuyButton", slots[s].transform);
+                    Button buyButton = MakeButton(name + "BuyButton", slots[s].transform).OnClick(slots[s].OnClickBuyPenguin);
                     Wire(slots[s], "penguinImage", MakeImage(name + "Image", slots[s].transform), "penguinIdText", MakeText(name + "Id", slots[s].transform),
                         "penguinNameText", MakeText(name + "Name", slots[s].transform), "buyButtonSprite", buyButton.image, "buyButton", buyButton,
                         "buyPriceText", MakeText(name + "Price", buyButton.transform), "unknownPenguinText", MakeText(name + "Unknown", slots[s].transform, "???"),
@@ -288,7 +303,9 @@ namespace Player
                 for (int p = 0; p < buttons.Length; p++)
                 {
                     string name = "DexPingu" + c + "_" + p;
-                    buttons[p] = MakeButton(name, slots[c].transform).gameObject.AddComponent<PingudexPinguButton>();
+                    Button button = MakeButton(name, slots[c].transform);
+                    buttons[p] = button.gameObject.AddComponent<PingudexPinguButton>();
+                    button.OnClick(buttons[p].OnClick);
                     Wire(buttons[p], "penguinImage", MakeImage(name + "Image", buttons[p].transform), "unknownPenguinText", MakeText(name + "Unknown", buttons[p].transform, "?"));
                 }
                 Wire(slots[c], "penguinButtons", buttons, "categoryText", MakeText("DexCategory" + c + "Title", slots[c].transform));
@@ -301,8 +318,8 @@ namespace Player
         private SettingsUI MakeSettingsUI()
         {
             SettingsUI settings = MakeScreen<SettingsUI>("SettingsUI", screensParent);
-            settings.musicButton = MakeButton("MusicButton", settings.transform);
-            settings.fxButton = MakeButton("FxButton", settings.transform);
+            settings.musicButton = MakeButton("MusicButton", settings.transform).OnClick(settings.ToggleMusic);
+            settings.fxButton = MakeButton("FxButton", settings.transform).OnClick(settings.ToggleFX);
             settings.enabledButtonSprite = Blank<Sprite>("button_on");
             settings.disabledButtonSprite = Blank<Sprite>("button_off");
             MakeBackButton("SettingsBackButton", settings);

@@ -16,7 +16,7 @@ namespace Player
     public static class Host
     {
         /// <summary>
-        /// Game time that passes while the player acts with call, tap or drag.
+        /// Game time that passes while the player acts with click, call, tap or drag.
         /// </summary>
         private const float ActionSeconds = 0.25f;
 
@@ -58,6 +58,10 @@ namespace Player
                     case "tick":
                         Engine.Advance(float.Parse(words[1], CultureInfo.InvariantCulture));
                         break;
+                    case "click":
+                        Click(words[1]);
+                        Engine.Advance(ActionSeconds);
+                        break;
                     case "call":
                         Call(words[1], words[2], words.Skip(3).ToArray());
                         Engine.Advance(ActionSeconds);
@@ -85,7 +89,7 @@ namespace Player
                         Engine.Quit();
                         return false;
                     default:
-                        Console.WriteLine("Commands: tick <seconds> | call <object> <method> [arg] | tap <object> | drag <object> <target> | screen | pause | resume | quit");
+                        Console.WriteLine("Commands: tick <seconds> | click <button> | call <object> <method> [arg] | tap <object> | drag <object> <target> | screen | pause | resume | quit");
                         break;
                 }
             }
@@ -149,6 +153,26 @@ namespace Player
         }
 
         #endregion
+
+        /// <summary>
+        /// A finger on a button: its onClick runs only while it is visible, enabled and interactable.
+        /// </summary>
+        private static void Click(string name)
+        {
+            GameObject gameObject = Find(name);
+            Button button = gameObject.GetComponent<Button>();
+            if (button == null) throw new HostException(name + " is not a button");
+            if (!Visible(gameObject)) throw new HostException(name + " is hidden");
+            if (!button.enabled || !button.interactable) throw new HostException(name + " is " + (button.enabled ? "off" : "disabled"));
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception exception)
+            {
+                Debug.LogError(exception.ToString());
+            }
+        }
 
         private static void Call(string objectName, string methodName, string[] args)
         {

@@ -181,10 +181,11 @@ namespace Player
         {
             GameObject prefab = MakePrefab(root, name);
             prefab.AddComponent<Image>();
-            prefab.AddComponent<Button>();
+            Button uiButton = prefab.AddComponent<Button>();
             Animator animator = prefab.AddComponent<Animator>();
             animator.AddEvent("despawn", "OnFinishDisappear", 0.3f);
             FloatingUIButton button = prefab.AddComponent<FloatingUIButton>();
+            uiButton.OnClick(button.OnClickButton);
             button.myId = id;
             button.pool_key = poolKey;
             Wire(button, "myAnimator", animator, "counterText", MakeText(name.Replace("Button", "Count"), prefab.transform));

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Object.Instantiate copying (UnityEngine): clones a GameObject tree with its components.
 // Fields are copied shallowly (delegates and [NonSerialized] fields are left as the new instance made them);
-// references to objects inside the cloned tree, also inside arrays and lists, are re-pointed to their clones.
+// references to objects inside the cloned tree, also inside arrays, lists and a UnityEvent's calls, are re-pointed to their clones.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -95,6 +95,13 @@ namespace UnityEngine
                 Array a = (Array)((Array)value).Clone();
                 if (a.Rank == 1) for (int i = 0; i < a.Length; i++) a.SetValue(Remap(a.GetValue(i), map), i);
                 return a;
+            }
+            if (value is Events.UnityEvent)
+            {
+                Events.UnityEvent copy = new Events.UnityEvent();
+                foreach (Events.UnityAction call in ((Events.UnityEvent)value).calls)
+                    copy.AddListener(call.Target != null && map.TryGetValue(call.Target, out mapped) ? (Events.UnityAction)Delegate.CreateDelegate(typeof(Events.UnityAction), mapped, call.Method) : call);
+                return copy;
             }
             Type t = value.GetType();
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))

@@ -42,7 +42,10 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public Events.UnityEvent onClick { get; set; } = new Events.UnityEvent();
+    }
 }
 
 namespace UnityEngine.EventSystems

@@ -80,15 +80,15 @@ public class JobTests : IDisposable
     // The saved batch: its countdown runs when it has no penguins, else they wait on the scooter.
     static (string, object) Batch(object batch, params object[] penguins) => ("CurrentBatch", new { batch, penguins });
 
-    static readonly object Long = new { currentBatch = 3, batchTime = 100, maxBatchTime = 100 };
+    static readonly object Long = new { currentBatch = 10, batchTime = 100, maxBatchTime = 100 };   // from batch 10 on, AccelerateButton is on
 
     static string[] Repeat(string command, int times) => Enumerable.Repeat(command, times).ToArray();
 
     static string[] Taps(int count, int first = 0) => Enumerable.Range(first, count).Select(i => "tap ScooterPingu" + i).ToArray();
 
-    static string[] Open(string button) => new[] { $"call {button} OnButtonClick", "tick 0.3" };
+    static string[] Open(string button) => new[] { "click " + button, "tick 0.3" };
 
-    static readonly string[] OpenAccelerator = { "call AccelerateButton ShowAcceleratorPopUp", "tick 0.3" }, FishTaps = Repeat("call Fisherman TapToClaimReward", 10);
+    static readonly string[] OpenAccelerator = Open("AccelerateButton"), FishTaps = Repeat("click ClaimButton", 10);
 
     // The output cut at each echoed command: ("", start-up lines), then (command, its lines).
     static List<(string cmd, string text)> Blocks(string output)
@@ -177,9 +177,9 @@ public class JobTests : IDisposable
     public void Job03_TapToReduceTimer()
     {
         string save = NewSave(Batch(Long));
-        const string reduce = "call ReduceBatchTimer ReduceTimer", hand = "call ReduceTimerHand GetInstanceID";
+        const string reduce = "click ReduceTimerButton", hand = "call ReduceTimerHand GetInstanceID";
         string output = Play(save, out var s, "screen", hand, reduce, reduce, hand, reduce, hand, "screen",
-            "call GoToFishermanButton ChangeRoom", "tick 0.5", "screen", "call GoToMainRoomButton ChangeRoom", "tick 0.5", "screen");
+            "click GoToFishermanButton", "tick 0.5", "screen", "click GoToMainRoomButton", "tick 0.5", "screen");
         int drop = Seconds(Value(s[0], "BatchTimerText")) - Seconds(Value(s[1], "BatchTimerText"));
         Assert.InRange(drop, 4, 5);   // 3 taps and 1.25 s
         Assert.Equal(new[] { false, false, true }, Blocks(output).Where(b => b.cmd == hand).Select(b => b.text.Contains("no active object")));
@@ -193,16 +193,17 @@ public class JobTests : IDisposable
     public void Job04_AccelerateWithGems()
     {
         string save = NewSave(World(gems: 7), Batch(Long));
-        string output = Play(save, out var s, [.. OpenAccelerator, "screen", "call AcceleratorPopUp AccelerateBatchWithGems", "tick 3", "screen",
-            .. Taps(5), .. OpenAccelerator, "call AcceleratorPopUp AccelerateBatchWithGems", "tick 0.3", "screen"]);
+        string output = Play(save, out var s, [.. OpenAccelerator, "screen", "click AdButton", "click GemButton", "tick 3", "screen",
+            .. Taps(5), .. OpenAccelerator, "click GemButton", "tick 0.3", "screen"]);
         Shows(s[0], "screens: AcceleratorPopUp", "AcceleratorPriceText: 5", "AcceleratorTimeText: 01:3*", "AcceleratorAdsText: 0",
             "button AdButton: disabled ad_button_blocked", "button GemButton: on gem_button");
+        Shows(output, "Error: AdButton is disabled");   // no ads left: the click does nothing
         Shows(s[1], "screens: ", "GemsText: 2", "tap ScooterPingu4");   // closed; the next batch is here
         Shows(output, "[Analytics] accelerate_batch currency=Diamonds, seconds=9*");
         Shows(s[2], "screens: IAPPopUp", "GemsText: 2");   // too few gems
 
         // Accelerated already (the app closed right after): paying does nothing until the next batch.
-        string screen = Screens(Play(NewSave(World(gems: 7), Batch(Long), ("HasAccelerateMotorScooter", 1)), [.. OpenAccelerator, "call AcceleratorPopUp AccelerateBatchWithGems", "tick 1", "screen"]))[0];
+        string screen = Screens(Play(NewSave(World(gems: 7), Batch(Long), ("HasAccelerateMotorScooter", 1)), [.. OpenAccelerator, "click GemButton", "tick 1", "screen"]))[0];
         Shows(screen, "screens: AcceleratorPopUp", "GemsText: 7", "BatchTimerText: 01:3*");
     }
 
@@ -210,7 +211,7 @@ public class JobTests : IDisposable
     public void Job05_AccelerateWithAd()
     {
         string save = NewSave(Batch(new { currentBatch = 10, currentKeyBatch = 1, currentAdsToAccelerate = 3, batchTime = 100, maxBatchTime = 100, addedBatchTime = 10 }));
-        string output = Play(save, out var s, [.. OpenAccelerator, "screen", "call AcceleratorPopUp TryToAccelerateWithAd", "tick 0.5", "screen",
+        string output = Play(save, out var s, [.. OpenAccelerator, "screen", "click AdButton", "tick 0.5", "screen",
             .. Taps(5), .. OpenAccelerator, "screen"]);
         Shows(s[0], "AcceleratorAdsText: 3", "button AdButton: on ad_button");
         Shows(output, "[Ads] rewarded ad shown: rewardedVideo", "[Analytics] accelerate_batch currency=SeeAd*");
@@ -252,8 +253,8 @@ public class JobTests : IDisposable
     {
         string save = NewSave();
         var (full, _) = CollectFirstBatch(save);   // grid value 5; merges keep it
-        string output = Play(save, out var s, [$"drag {full[0]} {full[1]}", $"drag {full[2]} {full[3]}", "tick 0.5", "call NewPinguUI CloseWindow", "tick 6",
-            .. Taps(2), "screen", "tap ScooterPingu2", "screen", "tap ScooterPingu3", "screen", "call NewFloatieUI OnOkButtonClick", "tick 0.5", "tap ScooterPingu3", "screen"]);
+        string output = Play(save, out var s, [$"drag {full[0]} {full[1]}", $"drag {full[2]} {full[3]}", "tick 0.5", "click NewPinguCloseButton", "tick 6",
+            .. Taps(2), "screen", "tap ScooterPingu2", "screen", "tap ScooterPingu3", "screen", "click NewFloatieOkButton", "tick 0.5", "tap ScooterPingu3", "screen"]);
         Shows(s[0], "screens: ");   // 7
         Shows(s[1], "screens: NewFloatieUI");   // 8
         Shows(output, "[Analytics] unlock_floatie floatie=0, world=0");
@@ -269,7 +270,7 @@ public class JobTests : IDisposable
         string first = Screens(Play(save, [.. Taps(5), "screen"]))[0];
         Shows(first, "screens: ");   // order 0 never shows it
         string[] full = Bases(first).Keys.ToArray();
-        string output = Play(save, out var s, $"drag {full[0]} {full[1]}", "tick 0.5", "screen", "call NewPinguUI CloseWindow", "tick 0.3",
+        string output = Play(save, out var s, $"drag {full[0]} {full[1]}", "tick 0.5", "screen", "click NewPinguCloseButton", "tick 0.3",
             $"drag {full[2]} {full[3]}", "tick 0.5", "screen");
         Shows(s[0], "screens: NewPinguUI", "NewPinguName: Pingurrito");
         Assert.Single(Lines(output), "[Analytics] unlock_penguin penguin_id=1, order=1, world=0");
@@ -281,8 +282,8 @@ public class JobTests : IDisposable
     {
         string save = NewSave();
         string penguin = CollectFirstBatch(save).full[0], order = $"drag {penguin} ";
-        string output = Play(save, out var s, [$"drag {penguin} RecycleBin", "tick 0.3", "screen", "call TrashcanPopup Cancel", "tick 0.3", "screen",
-            $"drag {penguin} RecycleBin", "tick 0.3", "call TrashcanPopup Confirm", "screen", "tick 3", "screen",
+        string output = Play(save, out var s, [$"drag {penguin} RecycleBin", "tick 0.3", "screen", "click TrashcanCancelButton", "tick 0.3", "screen",
+            $"drag {penguin} RecycleBin", "tick 0.3", "click TrashcanConfirmButton", "screen", "tick 3", "screen",
             "tap RecycleBin", "tick 0.2", "screen", .. Open("StoreButton"), "screen"]);
         Shows(s[0], "screens: TrashcanPopup", "TrashcanPriceText: 5");
         Shows(s[1], "screens: ", order + "*");
@@ -298,8 +299,8 @@ public class JobTests : IDisposable
     public void Job11_PenguinStore()
     {
         string save = NewSave(World(bought: 1, coins: 50, gems: 10, maxOrder: 4));   // one floatie: the box goes to Base0
-        string output = Play(save, out var s, [.. Open("StoreButton"), "screen", "call StoreSlot0_1 OnClickBuyPenguin", "tick 3", "screen",
-            "call StoreSlot0_0 OnClickBuyPenguin", "screen", "tick 2", "screen", "call StoreBackButton OnClickButton", "tick 0.3", "tap Base0", "screen"]);
+        string output = Play(save, out var s, [.. Open("StoreButton"), "screen", "click StoreSlot0_1BuyButton", "tick 3", "screen",
+            "click StoreSlot0_0BuyButton", "screen", "tick 2", "screen", "click StoreBackButton", "tick 0.3", "tap Base0", "screen"]);
         Shows(s[0], "StoreCategory0Title: Classic", "StoreSlot0_1Name: Pingurrito", "StoreSlot0_1Price: 40", "button StoreSlot0_1BuyButton: on coin_button",
             "StoreSlot0_2Price: 80", "button StoreSlot0_2BuyButton: on coin_button_disabled",
             "StoreSlot0_3Price: 6", "button StoreSlot0_3BuyButton: on diamond_button", "StoreSlot1_1Unknown: ???");   // order 3 costs gems; 5 is locked
@@ -315,7 +316,7 @@ public class JobTests : IDisposable
     public void Job12_Pingudex()
     {
         string save = NewSave(World(maxOrder: 4));
-        string output = Play(save, out var s, [.. Open("PingudexButton"), "screen", "call DexPingu1_0 OnClick", "tick 1", "screen"]);
+        string output = Play(save, out var s, [.. Open("PingudexButton"), "screen", "click DexPingu1_0", "tick 1", "screen"]);
         Shows(s[0], "screens: PingudexUI", "DexCategory0Title: Classic", "DexCategory1Title: Sporty", "DexCategory2Title: ???", "DexPingu1_1Unknown: ?");
         Lacks(s[0], "DexPingu0_3Unknown", "DexPingu1_0Unknown");
         Shows(s[1], "screens: PingudexUI, PinguCardUI");
@@ -326,8 +327,8 @@ public class JobTests : IDisposable
     public void Job13_CurrenciesAndIAP()
     {
         string save = NewSave(World(gems: 2));
-        const string convert = "call IAPPopUp TurnGemsIntoCoins";
-        string output = Play(save, out var s, [.. Open("ShopButton"), "screen", "call IAPPopUp BuyProduct 10", "tick 3", "screen",
+        const string convert = "click ConvertGemsButton";
+        string output = Play(save, out var s, [.. Open("ShopButton"), "screen", "click Buy10GemsButton", "tick 3", "screen",
             convert, "tick 3", "screen", convert, "tick 3", "screen"]);
         Shows(s[0], "screens: IAPPopUp", "CoinsText: 0", "GemsText: 2", "button ConvertGemsButton: on");
         Shows(output, "[IAP] purchase of Buy10Gems declined (store stand-in)");
@@ -342,18 +343,19 @@ public class JobTests : IDisposable
         // Every collectible found, no puzzle piece left: coins are all that can be won.
         string save = NewSave(World(gems: 20), ("Collectibles", Enumerable.Range(0, 6).Select(i => new { collectibleId = i, isPending = false })),
             ("Puzzles", new { puzzles = new[] { new { puzzleName = "Iceberg" }, new { puzzleName = "Igloo" } }, remainingPiecesAmount = 0 }));
-        Play(save, out var s, "call GoToFishermanButton ChangeRoom", "tick 0.3", "screen", "call Fisherman StartFishingAction", "tick 1", "screen",
-            "call SecureCoinsButton OnButtonClick", "screen", "call SecureCoinsButton OnButtonClick", "tick 3", "screen");
+        string output = Play(save, out var s, "click GoToFishermanButton", "tick 0.3", "screen", "click StartFishingButton", "click ClaimButton", "tick 1", "screen",
+            "click SecureCoinsButton", "screen", "click SecureCoinsButton", "tick 3", "screen");
         Shows(s[0], "button StartFishingButton: on", "button SecureCoinsButton: on reward_button",
             "button SecureCollectibleButton: off reward_button", "button SecurePuzzleButton: off reward_button");
         Shows(s[1], "FishermanTimeText: 01:59:59");
         Lacks(s[1], "button StartFishingButton");
+        Shows(output, "Error: no active object ClaimButton");   // no claim before the timer ends
         Shows(s[2], "button SecureCoinsButton: on reward_button_asking", "SecureCoinsPrice: 2");
         Shows(s[3], "button SecureCoinsButton: disabled reward_button", "GemsText: 18");
 
         Seed(save, ("OfflineTimeLastTime", SecondsAgo(7190)));   // two hours minus ten seconds later
-        string[] roll = [.. FishTaps, "tick 3", "screen", "call Fisherman AccelerateTimer", "tick 1.5", "screen"];
-        Play(save, out s, ["call GoToFishermanButton ChangeRoom", "tick 0.3", "screen", "tick 12", "screen", .. Enumerable.Repeat(roll, 9).SelectMany(r => r)]);
+        string[] roll = [.. FishTaps, "tick 3", "screen", "click AccelerateFishermanButton", "tick 1.5", "screen"];
+        Play(save, out s, ["click GoToFishermanButton", "tick 0.3", "screen", "tick 12", "screen", .. Enumerable.Repeat(roll, 9).SelectMany(r => r)]);
         Shows(s[0], "FishermanTimeText: 00:00:0*");
         Shows(s[1], "button ClaimButton: on");
         Shows(s[2], "FishermanTimeText: 01:59:5*");   // fishing again
@@ -391,8 +393,8 @@ public class JobTests : IDisposable
             ("CurrentMission", new { subMissions = new[] { claimed, claimed, claimed }, remainingTime = 3600, rewardType = (int)RewardsType.PuzzlePiece, rewardAmount = 1 }));
         Play(save);   // a restart with the piece still on the scooter counts nothing
         Assert.Equal(17, (int)Saved(save, "Puzzles")["remainingPiecesAmount"]);
-        Play(save, out var s, ["screen", "tap ScooterPingu0", "tick 0.3", "screen", "call GoToFishermanButton ChangeRoom", .. FishTaps, "tick 0.3", "screen",
-            "call GoToMainRoomButton ChangeRoom", .. Open("MissionsButton"), "call MissionsUI ClaimReward", "tick 0.3", "screen"]);
+        Play(save, out var s, ["screen", "tap ScooterPingu0", "tick 0.3", "screen", "click GoToFishermanButton", .. FishTaps, "tick 0.3", "screen",
+            "click GoToMainRoomButton", .. Open("MissionsButton"), "click MissionsClaimButton", "tick 0.3", "screen"]);
         Lacks(s[0], "PendingPuzzlesCount");
         Shows(s[1], "PendingPuzzlesCount: 1", "button PendingPuzzlesButton(Clone): on");   // from the penguin
         Shows(s[2], "PendingPuzzlesCount: 2", "RewardAmountText: x1");   // from the fisherman
@@ -417,16 +419,19 @@ public class JobTests : IDisposable
     {
         object Sub(int difficulty, MissionsType type, int goal, RewardsType reward, int amount) =>
             new { difficulty, missionType = (int)type, goalAmount = goal, rewardType = (int)reward, rewardAmount = amount };
-        string save = NewSave(World(gems: 7), ("OfflineTimeLastTime", SecondsAgo(600)), ("CurrentMission", new
+        string save = NewSave(World(gems: 7), Batch(Long, Enumerable.Range(0, 5).Select(id => new { order = 0, penguinPrice = 1, id }).ToArray()),
+            ("OfflineTimeLastTime", SecondsAgo(600)), ("CurrentMission", new
         {
             subMissions = new[] { Sub(0, MissionsType.CollectPenguins, 5, RewardsType.Coins, 50), Sub(1, MissionsType.AccelerateBatch, 1, RewardsType.Gems, 1),
                 Sub(2, MissionsType.CollectFishermanGift, 1, RewardsType.Gems, 5) }, remainingTime = 3600, rewardType = (int)RewardsType.Gems, rewardAmount = 7,
         }));
         string[] open = [.. Open("MissionsButton"), "screen"];
-        Play(save, out var s, [.. open, "call MissionsBackButton OnClickButton", .. Taps(5), .. OpenAccelerator, "call AcceleratorPopUp AccelerateBatchWithGems",
-            "call GoToFishermanButton ChangeRoom", "call Fisherman StartFishingAction", "call Fisherman AccelerateTimer", .. FishTaps,
-            "call GoToMainRoomButton ChangeRoom", .. open, "call SubMission0 ClaimReward", "call SubMission1 ClaimReward", "call SubMission2 ClaimReward", "screen",
-            "call MissionsUI ClaimReward", "tick 3", "screen"]);
+        string output = Play(save, out var s, [.. open, "click MissionsBackButton", .. Taps(5), .. OpenAccelerator, "click GemButton",
+            "click GoToFishermanButton", "click StartFishingButton", "click AccelerateFishermanButton", .. FishTaps, "click GoToMainRoomButton", .. open,
+            "click SubMission0ClaimButton", "click SubMission1ClaimButton", "click MissionsClaimButton", "click SubMission1ClaimButton", "click SubMission2ClaimButton", "screen",
+            "click MissionsClaimButton", "tick 3", "screen"]);
+        // The main claim before all three, and a sub-mission claimed twice, do nothing.
+        Shows(output, "Error: MissionsClaimButton is off", "Error: SubMission1ClaimButton is off");
         Assert.InRange(Seconds(Value(s[0], "MissionsTimeText")), 2990, 2999);   // 10 minutes ran offline
         Shows(s[0], "MissionsCounterText: 0/3", "SubMission0Description: Collect 5 penguins", "SubMission0Counter: 0/5", "button MissionsClaimButton: off");
         Shows(s[1], "SubMission0Counter: 5/5", "SubMission1Counter: 1/1", "SubMission2Counter: 1/1", "button MissionsClaimButton: off",
@@ -463,16 +468,16 @@ public class JobTests : IDisposable
     {
         string save = NewSave();
         string[] open = [.. Open("MenuButton"), .. Open("SettingsButton"), "screen"];
-        string output = Play(save, out var s, [.. open, "call SettingsUI ToggleMusic", "call SettingsUI ToggleFX", "screen"]);
+        string output = Play(save, out var s, [.. open, "click MusicButton", "click FxButton", "screen"]);
         Shows(s[0], "screens: SettingsUI", "button MusicButton: on button_on", "button FxButton: on button_on");
-        Shows(Blocks(output).Single(b => b.cmd == "call SettingsUI ToggleMusic").text, "[Audio] music stopped");
+        Shows(Blocks(output).Single(b => b.cmd == "click MusicButton").text, "[Audio] music stopped");
         Shows(s[1], "button MusicButton: on button_off", "button FxButton: on button_off");
         Assert.Equal((0, 0), ((int)Prefs(save)["MusicOption"], (int)Prefs(save)["FXOption"]));
 
-        output = Play(save, out s, [.. open, "call SettingsUI ToggleMusic", "screen"]);
+        output = Play(save, out s, [.. open, "click MusicButton", "screen"]);
         Lacks(Blocks(output)[0].text, "[Audio] music");   // starts silent
         Shows(s[0], "button MusicButton: on button_off", "button FxButton: on button_off");
-        Shows(Blocks(output).Single(b => b.cmd == "call SettingsUI ToggleMusic").text, "[Audio] music: segundaprueba");
+        Shows(Blocks(output).Single(b => b.cmd == "click MusicButton").text, "[Audio] music: segundaprueba");
         Shows(s[1], "button MusicButton: on button_on");
     }
 
@@ -480,11 +485,11 @@ public class JobTests : IDisposable
     public void Job22_Menus()
     {
         string save = NewSave(World(coins: 500));
-        var menus = new[] { ("Store", "PenguinStoreUI", "StoreBackButton OnClickButton"), ("Pingudex", "PingudexUI", "PingudexBackButton OnClickButton"),
-            ("Missions", "MissionsUI", "MissionsBackButton OnClickButton"), ("Shop", "IAPPopUp", "IAPPopUp CloseIAPPopUp"), ("Menu", "MENUPopup", "MENUPopup CloseMENUPopUp") };
-        const string secret = "call MENUPopup OnClickDeleteSavegame";
-        string output = Play(save, out var s, [.. menus.SelectMany(m => new[] { $"call {m.Item1}Button OnButtonClick", "tick 0.3", "screen", "call " + m.Item3, "tick 0.3", "screen" }),
-            .. Open("MenuButton"), "call CloseAllButton OnClickCloseAllButton", .. Repeat(secret, 14), "tick 2", secret]);
+        var menus = new[] { ("Store", "PenguinStoreUI", "StoreBackButton"), ("Pingudex", "PingudexUI", "PingudexBackButton"),
+            ("Missions", "MissionsUI", "MissionsBackButton"), ("Shop", "IAPPopUp", "IAPCloseButton"), ("Menu", "MENUPopup", "MenuCloseButton") };
+        const string secret = "click DeleteSaveButton";
+        string output = Play(save, out var s, [.. menus.SelectMany(m => new[] { $"click {m.Item1}Button", "tick 0.3", "screen", "click " + m.Item3, "tick 0.3", "screen" }),
+            .. Open("MenuButton"), "click CloseAllButton", .. Repeat(secret, 14), "tick 2", secret]);
         for (int i = 0; i < menus.Length; i++)
         {
             Shows(s[2 * i], "screens: " + menus[i].Item2);
@@ -501,7 +506,7 @@ public class JobTests : IDisposable
     [Fact]
     public void Job23_CameraRooms()
     {
-        Play(NewSave(), out var s, "screen", "call GoToFishermanButton ChangeRoom", "screen", "call GoToMainRoomButton ChangeRoom", "screen");
+        Play(NewSave(), out var s, "screen", "click GoToFishermanButton", "screen", "click GoToMainRoomButton", "screen");
         string[] main = { "button StoreButton", "button GoToFishermanButton" }, fisherman = { "button StartFishingButton", "button GoToMainRoomButton" };
         foreach (int i in new[] { 0, 2 })
         {
@@ -517,10 +522,10 @@ public class JobTests : IDisposable
     {
         // Past the first floatie unlock (grid value 8, Base6 bought): the restored penguins must not look like new arrivals.
         string save = NewSave(World(bought: 7, gems: 3, maxGrid: 8, arrived: 8));
-        string before = Screens(Play(save, [.. Taps(5), "call GoToFishermanButton ChangeRoom", "call Fisherman StartFishingAction", "call GoToMainRoomButton ChangeRoom",
+        string before = Screens(Play(save, [.. Taps(5), "click GoToFishermanButton", "click StartFishingButton", "click GoToMainRoomButton",
             .. Open("MissionsButton"), "screen"]))[0];
         Seed(save, ("OfflineTimeLastTime", SecondsAgo(600)));
-        string[] after = Screens(Play(save, [.. Open("MissionsButton"), "screen", "call GoToFishermanButton ChangeRoom", "screen"]));
+        string[] after = Screens(Play(save, [.. Open("MissionsButton"), "screen", "click GoToFishermanButton", "screen"]));
         Shows(after[0], "CoinsText: 5", "GemsText: 3", "tap ScooterPingu4");   // the batch timer ran out offline
         Assert.Equal(Bases(before).OrderBy(b => b.Key), Bases(after[0]).OrderBy(b => b.Key));
         string[] Kept(string screen) => Lines(screen).Where(l => l.StartsWith("SubMission") || l.StartsWith("Pending")).ToArray();
