@@ -19,7 +19,7 @@ public class AcceleratorPopUp : MenuScreen
     private void Start()
     {
         // Subscribed for the object's lifetime, so timer ticks arrive while the popup is hidden
-        // too.
+        // too; OnBatchTimeUpdated closes it only while it is shown.
         BatchController.instance.BatchTimerUpdate += OnBatchTimeUpdated;
     }
 
@@ -33,8 +33,8 @@ public class AcceleratorPopUp : MenuScreen
     private void OnBatchTimeUpdated(float batchTimer)
     {
         
-        // A timer at zero or below closes the popup through GoBack.
-        if (batchTimer <= 0f)
+        // A timer at zero or below closes the popup through GoBack, while the popup is shown.
+        if (batchTimer <= 0f && gameObject.activeSelf)
         {
             CloseAcceleratorPopUp();
 

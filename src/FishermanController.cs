@@ -55,7 +55,8 @@ public class FishermanController : MonoBehaviour
         fishermanInfo.remainingTime -= OfflineTimeManager.instance.GetSecondsOffline();
         if (fishermanInfo.remainingTime < 0) fishermanInfo.remainingTime = 0;
 
-        StartCoroutine(FishermanTimer());
+        // Started by name, so the restarts below, which stop it by name, stop this timer too.
+        StartCoroutine("FishermanTimer");
     }
 
     /// <summary>
@@ -186,8 +187,9 @@ public class FishermanController : MonoBehaviour
         if (Singleton<CurrencyManager>.Instance.HasEnoughGems(gemsToAccelerateTimer))
         {
             Singleton<CurrencyManager>.Instance.RemoveGems(gemsToAccelerateTimer);
-            // Sets the time to zero and raises the end event directly instead of waiting for the
-            // coroutine's next one-second tick.
+            // Stops the timer, sets the time to zero and raises the end event directly instead of
+            // waiting for the coroutine's next one-second tick.
+            StopCoroutine("FishermanTimer");
             fishermanInfo.remainingTime = 0;
             SaveManager.Instance.SaveFishermanData(fishermanInfo);
             FishermanTimerEnd?.Invoke();

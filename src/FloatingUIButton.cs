@@ -45,10 +45,11 @@ public class FloatingUIButton : MonoBehaviour
 
     public void OnClickButton()
     {
-        // The callback runs before the despawn animation starts.
+        // The callback runs before the despawn animation starts; the id is unregistered with it, so
+        // a new count for this id makes a new button.
         myCallback?.Invoke(this.myId);
 
-       AnimateDisappear();
+       FloatingUIController.Instance.RemoveFloatingButton(this.myId);
     }
 
     public void AnimateDisappear()
@@ -57,12 +58,15 @@ public class FloatingUIButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Unregisters the id and returns the object to its pool. pool_key must be set on the prefab
-    /// because Init never sets it.
+    /// Unregisters the id while it still stands for this button, and returns the object to its
+    /// pool. pool_key must be set on the prefab because Init never sets it.
     /// </summary>
     public void OnFinishDisappear()
     {
-        FloatingUIController.Instance.RemoveFloatingButton(this.myId);
+        if (FloatingUIController.Instance.IsFloatingButtonActived(this.myId) && FloatingUIController.Instance.GetFloatingButtonById(this.myId) == this)
+        {
+            FloatingUIController.Instance.RemoveFloatingButton(this.myId);
+        }
         PoolManager.Instance.GetPrefabPool(pool_key).Despawn(this.gameObject);
     }
 }

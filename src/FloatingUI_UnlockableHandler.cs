@@ -43,9 +43,9 @@ public class FloatingUI_UnlockableHandler : MonoBehaviour
         {
             if (FloatingUIController.Instance.IsFloatingButtonActived(buttonId))
             {
-                // This only starts the despawn. The id stays registered until the button's
-                // OnFinishDisappear runs.
-                FloatingUIController.Instance.GetFloatingButtonById(buttonId).AnimateDisappear();
+                // Starts the despawn and unregisters the id at once, so a count that rises again
+                // during the animation makes a new button.
+                FloatingUIController.Instance.RemoveFloatingButton(buttonId);
             }
         }
     }

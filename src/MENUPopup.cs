@@ -73,6 +73,13 @@ public class MENUPopup : MenuScreen
         }
     }
 
+    private void OnDisable()
+    {
+        // Closing the menu stops the watcher coroutine, so the tap sequence starts over.
+        this.deletingSavegame = false;
+        this.clickedTimes = 0;
+    }
+
 
 
 

@@ -65,7 +65,8 @@ public class MenuScreen : MonoBehaviour
 
     private void ChangeScale(Vector3 newScale, float scaleTime)
     {
-        Sequence scaleSequence = DOTween.Sequence();
+        // Targets the GameObject, so the DOTween.Kill in Show and Hide stops a running animation.
+        Sequence scaleSequence = DOTween.Sequence().SetTarget(this.gameObject);
         
         // The completion callback sits on the scale tween, so the show events fire before the
         // punch plays.

@@ -51,6 +51,13 @@ public class MergeGridController : Singleton<MergeGridController>
         Singleton<PingusManager>.Instance.OnPenguinSpawn += OnPenguinSpawn;
     }
 
+    private void OnDestroy()
+    {
+        // The world's events are static, so a destroyed grid must leave them.
+        GameDataManager.OnStartChangingWorld -= OnStartChangingWorld;
+        GameDataManager.OnEndLoadingWorld -= OnEndLoadingWorld;
+    }
+
     private void OnStartChangingWorld()
     {
 
@@ -60,6 +67,8 @@ public class MergeGridController : Singleton<MergeGridController>
     {
         SaveGame.RoomData roomData = Singleton<GameDataManager>.Instance.GetWorldSavedData().RoomData;
         FloatiesAssetRefSO floatieSOAsset = Singleton<GameDataManager>.Instance.CurrentWorldAssetReferences.FloatiesAssets;
+        // The free bases are taken again from the world just loaded.
+        availableGridBases.Clear();
 
         // We need to check in case there is no save data
         bool generateSaveData = false;

@@ -53,6 +53,9 @@ public class MissionsManager : MonoBehaviour
             else
             {
                 currentMission.ResetMission(missionData);
+
+                //Invoke event to update the view (optimization, avoid Update)
+                MissionUpdated?.Invoke();
             }
         }
         else

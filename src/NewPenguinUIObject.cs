@@ -30,11 +30,13 @@ public class NewPenguinUIObject : MonoBehaviour
             SetPinguSprite(pinguSO);
         }
 
+        // The spin tweens the transform, so it is killed by that target, here and in OnDisable.
+        DOTween.Kill(transform);
         shiningSprite.enabled = isShining;
         if (isShining)
         {
             // Spins a full turn every 4 seconds and loops forever; the tween stays alive until
-            // OnDisable kills it.
+            // it is set up again or OnDisable kills it.
             transform.DORotate(new Vector3(0, 0, -360), 4, RotateMode.FastBeyond360)
                 .SetLoops(-1)
                 .SetEase(Ease.Linear);
@@ -43,7 +45,7 @@ public class NewPenguinUIObject : MonoBehaviour
 
     private void OnDisable()
     {
-        DOTween.Kill(this);
+        DOTween.Kill(transform);
     }
 
     private void SetPinguSprite(PenguinSO pinguSO)

@@ -57,9 +57,9 @@ public class PinguPuzzle
     // Check if puzzle has not been fully pended
     public bool HasPendingPieces()
     {
-        // True while fewer pieces are pending than exist, e.g. 2 pending of 9 pieces; unlocked
-        // pieces are not subtracted.
-        return pendingPieces.Count < puzzlePieces.Count;
+        // True while fewer pieces are pending than are still locked, e.g. 2 pending of 9 locked
+        // pieces; an unlocked piece is no longer pending, so it counts on neither side.
+        return pendingPieces.Count < puzzlePieces.Count(x => !x.isUnlocked);
     }
 
     private List<PuzzlePiece> GetMissingPuzzlePieces()

@@ -36,9 +36,9 @@ public class SparkleManager : MonoBehaviour
                 // draw from an empty list.
                 var sparkleObject = PoolManager.Instance.GetPrefabPool("sparkle_particle").Spawn().GetComponent<SparkleBehavior>();
                 
-                // The returned RewardObject is the shared asset instance, so setting rewardAmount
-                // changes what every live sparkle holding it will grant.
-                var reward = mySparkleData.GetReward();
+                // The drawn RewardObject is the shared asset instance, so each sparkle gets its own
+                // copy of the type and sets its own amount.
+                var reward = new RewardObject() { rewardType = mySparkleData.GetReward().rewardType };
                 switch (reward.rewardType)
                 {
                     case GlobalData.RewardsType.Coins:

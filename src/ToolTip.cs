@@ -24,6 +24,12 @@ public class ToolTip : MonoBehaviour
         MenuSystem.OnShowedScreen += OnShowedScreen;
     }
 
+    private void OnDestroy()
+    {
+        // The event is static, so a destroyed tooltip must leave it.
+        MenuSystem.OnShowedScreen -= OnShowedScreen;
+    }
+
     private void OnShowedScreen()
     {
         HideToolTip();
@@ -46,13 +52,14 @@ public class ToolTip : MonoBehaviour
     }
 
     /// <summary>
-    /// IsShowing stays true until the fade out completes.
+    /// IsShowing stays true until the fade out completes. A running fade is stopped, not waited
+    /// for, so a hide is never dropped.
     /// </summary>
     public void HideToolTip(float duration = 0.1f)
     {
         if (IsAnimating)
         {
-            return;
+            DOTween.Kill(myCanvasGroup);
         }
 
         IsAnimating = true;

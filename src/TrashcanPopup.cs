@@ -25,11 +25,14 @@ public class TrashcanPopup : MenuScreen
 
     public void Confirm()
     {
+        // The price is kept for the coin animation: by its end the popup may hold another sale,
+        // and the despawned object may be back from its pool with another order.
+        int salePrice = deletingObject.SalePrice;
         deletingObject.baseReference.Release();
         deletingObject.Despawn(DespawnType.ByRecycle);
         // Between 2 and 8 coin particles, half the price; price 30 gives 8, price 1 gives 2.
-        ParticleManager.instance.SpawnBunchOfParticles(Mathf.Clamp(deletingObject.SalePrice / 2, 2, 8), "coins_particle_ui", null,
-            Vector3.zero, false, true, OnCompleteFirstCoinAnimation);
+        ParticleManager.instance.SpawnBunchOfParticles(Mathf.Clamp(salePrice / 2, 2, 8), "coins_particle_ui", null,
+            Vector3.zero, false, true, () => OnCompleteFirstCoinAnimation(salePrice));
         MenuController.instance.GoBack();
     }
     
@@ -41,9 +44,9 @@ public class TrashcanPopup : MenuScreen
     /// <summary>
     /// Coins are added only once the particle animation completes, not when the sale is confirmed.
     /// </summary>
-    private void OnCompleteFirstCoinAnimation()
+    private void OnCompleteFirstCoinAnimation(int salePrice)
     {
-        Singleton<CurrencyManager>.Instance.AddCoins(deletingObject.SalePrice);
+        Singleton<CurrencyManager>.Instance.AddCoins(salePrice);
     }
     
 }

@@ -87,9 +87,9 @@ namespace LoadingScreen
                 yield return null;
             }
 
-            // Takes scene index 2 as the newly loaded scene and index 1 as the loading screen,
-            // which holds only with exactly that stack of open scenes.
-            SceneManager.SetActiveScene(SceneManager.GetSceneAt(2));
+            // The newly loaded scene is found by name, whatever other scenes are open; the loading
+            // screen is unloaded by its build index, 1.
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName(_sceneToLoad));
 
             yield return null;
 

@@ -16,9 +16,9 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills the running tweens on target (a GameObject matches tweens on its components, a
-        /// component matches tweens on its object). A sequence holding such a tween is killed whole.
-        /// complete=true first jumps them to their end and runs OnComplete.
+        /// Kills the running tweens whose own target is target (a shortcut tween's target is the
+        /// component it tweens; a sequence has one only through SetTarget, and the tweens inside a
+        /// sequence are not reached). complete=true first jumps them to their end and runs OnComplete.
         /// </summary>
         public static int Kill(object target, bool complete = false)
         {
@@ -26,30 +26,13 @@ namespace DG.Tweening
             foreach (Tween tween in active.ToArray())
             {
                 if (tween.finished || tween.TargetGone()) continue;
-                Sequence sequence = tween as Sequence;
-                bool matches = sequence != null ? sequence.Contains(target) : Matches(tween, target);
-                if (!matches) continue;
+                if (tween.target == null || !ReferenceEquals(tween.target, target)) continue;
                 if (complete) tween.Complete();
                 tween.finished = true;
                 count++;
             }
             active.RemoveAll(t => t.finished);
             return count;
-        }
-
-        internal static bool Matches(Tween tween, object target)
-        {
-            if (tween.target == null || target == null) return false;
-            if (ReferenceEquals(tween.target, target)) return true;
-            GameObject targetObject = target as GameObject;
-            Component targetComponent = target as Component;
-            if (targetComponent != null) targetObject = targetComponent.gameObject;
-            GameObject tweenObject = tween.target as GameObject;
-            Component tweenComponent = tween.target as Component;
-            if (tweenComponent != null) tweenObject = tweenComponent.gameObject;
-            if (targetObject == null || tweenObject == null) return false;
-            // A GameObject target never matches a tween whose target is another GameObject.
-            return ReferenceEquals(targetObject, tweenObject) && (tweenComponent != null || targetComponent != null);
         }
 
         internal static Tweener Make(object target, float duration, System.Action begin, System.Action<float> apply)
@@ -97,6 +80,12 @@ namespace DG.Tweening
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween
         {
             tween.ease = ease;
+            return tween;
+        }
+
+        public static T SetTarget<T>(this T tween, object target) where T : Tween
+        {
+            tween.target = target;
             return tween;
         }
 

@@ -117,12 +117,6 @@ namespace DG.Tweening
             return this;
         }
 
-        internal bool Contains(object killTarget)
-        {
-            foreach (Tween item in items) if (!item.finished && !item.TargetGone() && DOTween.Matches(item, killTarget)) return true;
-            return false;
-        }
-
         internal override float Advance(float dt)
         {
             started = true;

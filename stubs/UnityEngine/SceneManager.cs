@@ -98,6 +98,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(loaded.Find(i => i.handle == scene.handle)); }
 
         public static Scene GetSceneAt(int index) { return new Scene { handle = loaded[index].handle }; }
+        public static Scene GetSceneByName(string name) { Info i = loaded.Find(s => s.name == name); return new Scene { handle = i == null ? 0 : i.handle }; }
         public static Scene GetActiveScene() { return new Scene { handle = active == null ? 0 : active.handle }; }
 
         public static bool SetActiveScene(Scene scene)
