@@ -69,11 +69,11 @@ public class JobTests : IDisposable
 
     static string SecondsAgo(int seconds) => DateTime.UtcNow.AddSeconds(-seconds).Ticks.ToString();
 
-    // World 0, the first `bought` of its 12 floaties bought and empty.
-    static (string, object) World(int bought = 6, int coins = 0, int gems = 0, int maxOrder = -1, ulong maxGrid = 0, ulong arrived = 0) => ("World_0", new
+    // World 0, the first `bought` of its 12 floaties bought and empty (Base0 holds a penguin of heldOrder, if any).
+    static (string, object) World(int bought = 6, int coins = 0, int gems = 0, int maxOrder = -1, ulong maxGrid = 0, ulong arrived = 0, int heldOrder = -1) => ("World_0", new
     {
         idWorld = 0, isUnlocked = true, gems, coinsData = new { totalCoins = coins },
-        roomData = new { mergeBases = Enumerable.Range(0, 12).Select(i => new { bought = i < bought, hasMergeable = false, mergeableOrder = 0, mergeableType = 0 }) },
+        roomData = new { mergeBases = Enumerable.Range(0, 12).Select(i => new { bought = i < bought, hasMergeable = i == 0 && heldOrder >= 0, mergeableOrder = Math.Max(heldOrder, 0), mergeableType = 0 }) },
         penguinsData = new { MaxUnlockedPenguinOrder = maxOrder, MaxGridPenguinsValue = maxGrid, ArrivedPenguinsValue = arrived },
     });
 
@@ -205,6 +205,11 @@ public class JobTests : IDisposable
         // Accelerated already (the app closed right after): paying does nothing until the next batch.
         string screen = Screens(Play(NewSave(World(gems: 7), Batch(Long), ("HasAccelerateMotorScooter", 1)), [.. OpenAccelerator, "click GemButton", "tick 1", "screen"]))[0];
         Shows(screen, "screens: AcceleratorPopUp", "GemsText: 7", "BatchTimerText: 01:3*");
+
+        // The popup was opened and closed: the timer's end leaves the screen that is open now.
+        screen = Screens(Play(NewSave(Batch(new { currentBatch = 10, batchTime = 3, maxBatchTime = 100 })),
+            [.. OpenAccelerator, "click AcceleratorCloseButton", .. Open("MissionsButton"), "tick 3", "screen"]))[0];
+        Shows(screen, "screens: MissionsUI", "BatchTimerText: 00:00");
     }
 
     [Fact]
@@ -293,6 +298,11 @@ public class JobTests : IDisposable
         Shows(output, "[Analytics] sell_penguin penguin_id=0, order=0*");
         Shows(s[4], "RecycleBinToolTipText: Drag a penguin here to sell it");
         Lacks(s[5], "RecycleBinToolTipText");
+
+        // The coins land after the sold penguin is back from its pool as a new order-0 arrival: 10 for the sale, 1 for the arrival.
+        string screen = Screens(Play(NewSave(World(maxOrder: 1, heldOrder: 1)), "drag Base0 RecycleBin", "tick 0.3", "click TrashcanConfirmButton",
+            "tap ScooterPingu0", "tick 3", "screen"))[0];
+        Shows(screen, "CoinsText: 11");
     }
 
     [Fact]
@@ -357,7 +367,8 @@ public class JobTests : IDisposable
         string[] roll = [.. FishTaps, "tick 3", "screen", "click AccelerateFishermanButton", "tick 1.5", "screen"];
         Play(save, out s, ["click GoToFishermanButton", "tick 0.3", "screen", "tick 12", "screen", .. Enumerable.Repeat(roll, 9).SelectMany(r => r)]);
         Shows(s[0], "FishermanTimeText: 00:00:0*");
-        Shows(s[1], "button ClaimButton: on");
+        // The secured type holds at the timer's end, and a puzzle piece still cannot be won.
+        Shows(s[1], "button ClaimButton: on", "button SecureCoinsButton: disabled reward_button", "button SecurePuzzleButton: off reward_button");
         Shows(s[2], "FishermanTimeText: 01:59:5*");   // fishing again
         Shows(s[3], "GemsText: 16", "button ClaimButton: on");
         int coins = 0;
@@ -564,6 +575,13 @@ public class InProcessJobTests : RuleTest
     public void Job25_SmallPublicParts()
     {
         Assert.Equal(new Vector3(1, 2.5f, 3), Vector3Util.stringToVector3("(1,2.5,3)"));
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        var commaDecimals = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        commaDecimals.NumberFormat.NumberDecimalSeparator = ",";
+        commaDecimals.NumberFormat.NumberGroupSeparator = ".";
+        System.Globalization.CultureInfo.CurrentCulture = commaDecimals;   // a device that writes 2,5
+        try { Assert.Equal(new Vector3(1, 2.5f, 3), Vector3Util.stringToVector3("(1,2.5,3)")); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
         var row = Add<MergeRowController>();
         foreach (int count in new[] { 3, 4 })

@@ -392,6 +392,58 @@ namespace Game.Tests
         }
     }
 
+    public class ScreenRules : RuleTest
+    {
+        [Fact]
+        public void AShowDuringAHideEndsShown()
+        {
+            var screen = Add<MENUPopup>();
+            screen.Show(0.1f);
+            Engine.Advance(1f);
+            screen.Hide(0.1f);
+            Engine.Advance(0.05f);
+            screen.Show(0.1f);
+            Engine.Advance(1f);
+            Assert.Equal((true, Vector3.one), (screen.gameObject.activeSelf, screen.transform.localScale));
+        }
+
+        [Fact]
+        public void ANewPenguinRowSpinsOnlyWhileItShines()
+        {
+            var row = Add<NewPenguinUIObject>();
+            row.penguinImage = new GameObject("Image").AddComponent<UnityEngine.UI.Image>();
+            row.shiningSprite = new GameObject("Shine").AddComponent<UnityEngine.UI.Image>();
+            foreach (bool setUpAgain in new[] { true, false })
+            {
+                row.gameObject.SetActive(true);
+                row.SetPinguAssets(null, true);
+                Engine.Advance(1f);
+                if (setUpAgain) row.SetPinguAssets(null, false);
+                else row.gameObject.SetActive(false);
+                Vector3 angles = row.transform.eulerAngles;
+                Engine.Advance(1f);
+                Assert.Equal(angles, row.transform.eulerAngles);
+            }
+        }
+
+        [Fact]
+        public void TheLoadingScreenOpenedAloneActivatesTheLoadedSceneAndUnloadsItself()
+        {
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("Boot", () => { });
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("LoadingScreen", () =>
+            {
+                var fader = Add<CanvasGroup>();
+                fader.gameObject.AddComponent<UnityEngine.UI.Image>();
+                Player.SceneBuilder.Wire(Add<Misc.GUI.GUIFadeManager>(), "fader", fader);
+                Add<LoadingScreen.LoadingSceneManager>();
+            });
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("Game", () => new GameObject("Game"));
+            LoadingScreen.LoadingSceneManager.LoadScene("Game");
+            Engine.Advance(1f);
+            Assert.Equal(("Game", 1), (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, UnityEngine.SceneManagement.SceneManager.sceneCount));
+        }
+    }
+
     public class FindingRules : RuleTest
     {
         [Fact]
@@ -443,8 +495,11 @@ namespace Game.Tests
             foreach (var piece in pb.puzzlePieces) pb.SetPendingPiece(piece);
             Assert.False(pb.HasPendingPieces());
             Assert.Null(data.GetRandomUnfinishedPuzzle());
+            pb.UnlockPuzzlePiece(pb.puzzlePieces[0].index);   // one locked piece left, and it is pending
+            Assert.False(pb.HasPendingPieces());
+            Assert.Null(data.GetRandomUnfinishedPuzzle());
             Assert.False(data.HasAvailablePuzzles());
-            Assert.Equal(2, data.GetPendingPiecesAmount());
+            Assert.Equal(1, data.GetPendingPiecesAmount());
         }
 
         [Fact]
@@ -476,6 +531,27 @@ namespace Game.Tests
             };
             for (int i = 0; i < 50; i++)
                 Assert.Equal(RewardsType.Coins, Rewards.GetReward(rewards).rewardType);
+        }
+
+        [Fact]
+        public void FishermanRunsOneTimerThatEndsOnce()
+        {
+            Currency(0, 2);
+            Add<OfflineTimeManager>();
+            SaveManager.Instance.SaveFishermanData(new FishermanInfo { remainingTime = 5 });
+            var fisherman = Add<FishermanController>();
+            fisherman.fishermanData = ScriptableObject.CreateInstance<FishermanData>();
+            fisherman.fishermanData.fishingTime = 100;
+            int ends = 0;
+            fisherman.FishermanTimerEnd += () => ends++;
+            Engine.Advance(1.5f);   // the timer of Start counts down
+            fisherman.StartFishing();
+            Engine.Advance(10f);
+            Assert.Equal(90f, fisherman.RemainingTime);
+            Engine.Advance(0.5f);
+            Assert.True(fisherman.AccelerateTimer());
+            Engine.Advance(2f);
+            Assert.Equal((1, 0f), (ends, fisherman.RemainingTime));
         }
 
         [Fact]
