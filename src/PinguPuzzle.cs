@@ -64,9 +64,9 @@ public class PinguPuzzle
 
     private List<PuzzlePiece> GetMissingPuzzlePieces()
     {
-        // Except compares references, so this works only while pending entries are the same
-        // objects held in puzzlePieces.
-        return puzzlePieces.FindAll(x => !x.isUnlocked).Except(pendingPieces).ToList();
+        // Pending entries are told apart by index: after a load they are other objects than the
+        // ones held in puzzlePieces.
+        return puzzlePieces.FindAll(x => !x.isUnlocked && !pendingPieces.Exists(p => p.index == x.index));
     }
 
     // Get a random missing puzzle piece to set as pending piece

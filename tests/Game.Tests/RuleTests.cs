@@ -465,6 +465,8 @@ namespace Game.Tests
                 var m = p.GetRandomMissingPuzzlePiece();
                 Assert.False(m.isUnlocked || p.pendingPieces.Contains(m));
             }
+            var loaded = JsonUtility.FromJson<PinguPuzzle>(JsonUtility.ToJson(p));   // its pending piece is another object
+            for (int i = 0; i < 30; i++) Assert.NotEqual(b.index, loaded.GetRandomMissingPuzzlePiece().index);
             var never = p.puzzlePieces.First(x => x != a && x != b);
             p.UnlockPuzzlePiece(never.index);   // a piece that never was pending unlocks too
             Assert.True(never.isUnlocked);
