@@ -33,8 +33,9 @@ public class AcceleratorPopUp : MenuScreen
     private void OnBatchTimeUpdated(float batchTimer)
     {
         
-        // A timer at zero or below closes the popup through GoBack, while the popup is shown.
-        if (batchTimer <= 0f && gameObject.activeSelf)
+        // A timer at zero or below closes the popup through GoBack, while the popup is shown
+        // (interactable from Show until Hide).
+        if (batchTimer <= 0f && CanvasGroup.interactable)
         {
             CloseAcceleratorPopUp();
 
@@ -137,7 +138,9 @@ public class AcceleratorPopUp : MenuScreen
                 CurrencyManager.Instance.RemoveGems(BatchController.instance.GetAccelerationCost());
                 int accelerateTimeInSeconds = BatchController.instance.AccelerateBatchTimer();
 
-                MenuController.instance.GoBack(0.1f);
+                // The timer's end has closed the popup already; a second GoBack would close the
+                // screen below it.
+                if (CanvasGroup.interactable) MenuController.instance.GoBack(0.1f);
                 UnityAnalyticsManager.Instance.AccelerateBatchEvent(GlobalData.CURRENCY_TYPE.Diamonds, accelerateTimeInSeconds);
             }
             else

@@ -193,12 +193,12 @@ public class JobTests : IDisposable
     public void Job04_AccelerateWithGems()
     {
         string save = NewSave(World(gems: 7), Batch(Long));
-        string output = Play(save, out var s, [.. OpenAccelerator, "screen", "click AdButton", "click GemButton", "tick 3", "screen",
+        string output = Play(save, out var s, [.. Open("MissionsButton"), .. OpenAccelerator, "screen", "click AdButton", "click GemButton", "tick 3", "screen",
             .. Taps(5), .. OpenAccelerator, "click GemButton", "tick 0.3", "screen"]);
         Shows(s[0], "screens: AcceleratorPopUp", "AcceleratorPriceText: 5", "AcceleratorTimeText: 01:3*", "AcceleratorAdsText: 0",
             "button AdButton: disabled ad_button_blocked", "button GemButton: on gem_button");
         Shows(output, "Error: AdButton is disabled");   // no ads left: the click does nothing
-        Shows(s[1], "screens: ", "GemsText: 2", "tap ScooterPingu4");   // closed; the next batch is here
+        Shows(s[1], "screens: MissionsUI", "GemsText: 2", "tap ScooterPingu4");   // closed, back to the screen it covered; the next batch is here
         Shows(output, "[Analytics] accelerate_batch currency=Diamonds, seconds=9*");
         Shows(s[2], "screens: IAPPopUp", "GemsText: 2");   // too few gems
 
