@@ -141,12 +141,9 @@ public class FishermanRewardUI : MonoBehaviour
 
     private void OnFishermanTimerEnd()
     {
-        // Buttons go back to Normal at round end unless a type is secured for this round; the
-        // checks of what is left to win, made in Start, are made again.
-        if (fishermanController.FishermanInfoReward.rewardInfo.rewardType == GlobalData.RewardsType.None)
-        {
-            currentState = ButtonState.Normal;
-        }
+        // Every button goes back to Normal at round end, but the checks of what is left to win,
+        // made in Start, are made again.
+        currentState = ButtonState.Normal;
         if ((rewardType == GlobalData.RewardsType.PuzzlePiece && !PuzzleController.instance.HasRemainingPieces())
             || (rewardType == GlobalData.RewardsType.Collectible && CollectiblesController.instance.HasAllCollectibles()))
         {

@@ -367,8 +367,8 @@ public class JobTests : IDisposable
         string[] roll = [.. FishTaps, "tick 3", "screen", "click AccelerateFishermanButton", "tick 1.5", "screen"];
         Play(save, out s, ["click GoToFishermanButton", "tick 0.3", "screen", "tick 12", "screen", .. Enumerable.Repeat(roll, 9).SelectMany(r => r)]);
         Shows(s[0], "FishermanTimeText: 00:00:0*");
-        // The secured type holds at the timer's end, and a puzzle piece still cannot be won.
-        Shows(s[1], "button ClaimButton: on", "button SecureCoinsButton: disabled reward_button", "button SecurePuzzleButton: off reward_button");
+        // At the timer's end a puzzle piece and a collectible still cannot be won.
+        Shows(s[1], "button ClaimButton: on", "button SecureCollectibleButton: off reward_button", "button SecurePuzzleButton: off reward_button");
         Shows(s[2], "FishermanTimeText: 01:59:5*");   // fishing again
         Shows(s[3], "GemsText: 16", "button ClaimButton: on");
         int coins = 0;
