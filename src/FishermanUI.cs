@@ -126,7 +126,7 @@ public class FishermanUI : MonoBehaviour
         if (fishermanController.FishermanInfoReward.rewardInfo.rewardType == GlobalData.RewardsType.Coins)
         {
             // One particle per ten coins, using integer division; fewer than 10 coins gives none.
-            ParticleManager.instance.SpawnBunchOfParticles(fishermanController.FishermanInfoReward.rewardInfo.rewardAmount/10, "coins_particle_ui", null, Vector3.zero);
+            ParticleManager.instance.SpawnBunchOfParticles(fishermanController.FishermanInfoReward.rewardInfo.rewardAmount/10, GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, null, Vector3.zero);
         }
 
         fishermanController.ClaimReward();
@@ -181,7 +181,7 @@ public class FishermanUI : MonoBehaviour
         }
 
         // claim normal reward
-        ParticleManager.instance.SpawnBunchOfParticles(fishermanController.FishermanInfoReward.rewardInfo.rewardAmount / 10, "coins_particle_ui", null, Vector3.zero);
+        ParticleManager.instance.SpawnBunchOfParticles(fishermanController.FishermanInfoReward.rewardInfo.rewardAmount / 10, GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, null, Vector3.zero);
 
         fishermanController.ClaimReward();
 
@@ -197,7 +197,7 @@ public class FishermanUI : MonoBehaviour
         // The amount must be doubled before ClaimReward clears it.
         fishermanController.DuplicateReward();
 
-        ParticleManager.instance.SpawnBunchOfParticles(fishermanController.FishermanInfoReward.rewardInfo.rewardAmount / 10, "coins_particle_ui", null, Vector3.zero);
+        ParticleManager.instance.SpawnBunchOfParticles(fishermanController.FishermanInfoReward.rewardInfo.rewardAmount / 10, GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, null, Vector3.zero);
 
         fishermanController.ClaimReward();
 

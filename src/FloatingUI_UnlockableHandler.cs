@@ -15,11 +15,11 @@ public class FloatingUI_UnlockableHandler : MonoBehaviour
         switch (buttonId)
         {
             case FloatingButtonId.PendingCollectibles:
-                button_pool_key = "floatingui_collectible";
+                button_pool_key = GlobalData.PoolKeys.FLOATING_UI_COLLECTIBLES_KEY;
                 CollectiblesController.instance.CollectiblePending += OnPendingUnlockablesUpdate;
                 break;
             case FloatingButtonId.PendingPuzzles:
-                button_pool_key = "floatingui_puzzle";
+                button_pool_key = GlobalData.PoolKeys.FLOATING_UI_PUZZLES_KEY;
                 PuzzleController.instance.PuzzlePiecePending += OnPendingUnlockablesUpdate;
                 break;
         }

@@ -60,7 +60,7 @@ public class IAPPopUp : MenuScreen
         // Particles spawn only when the conversion succeeds.
         if (CurrencyManager.Instance.ConvertGemsToCoins())
         {
-             ParticleManager.instance.SpawnBunchOfParticles(numberOfParticles, "coins_particle_ui", this.GetComponent<RectTransform>());
+             ParticleManager.instance.SpawnBunchOfParticles(numberOfParticles, GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, this.GetComponent<RectTransform>());
         }
     }
 
@@ -101,10 +101,10 @@ public class IAPPopUp : MenuScreen
                 break;
             case StoreProduct.BuyGemsBundle:
                 amountParticles = 7;
-                ParticleManager.instance.SpawnBunchOfParticles(amountParticles, "coins_particle_ui", this.GetComponent<RectTransform>());
+                ParticleManager.instance.SpawnBunchOfParticles(amountParticles, GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, this.GetComponent<RectTransform>());
                 break;
         }
 
-        ParticleManager.instance.SpawnBunchOfParticles(amountParticles, "gem_particle_ui", this.GetComponent<RectTransform>());
+        ParticleManager.instance.SpawnBunchOfParticles(amountParticles, GlobalData.PoolKeys.GEM_PARTICLE_UI_KEY, this.GetComponent<RectTransform>());
     }
 }

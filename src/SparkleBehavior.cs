@@ -38,11 +38,11 @@ public class SparkleBehavior : LeanSelectableBehaviour
             {
                 // The reward is claimed in the particle callback, not here, so it lands when the
                 // particles arrive.
-                ParticleManager.instance.SpawnBunchOfParticles(4, "coins_particle_ui", null, gameObject.transform.position, useLocalPos: false, false, callback: OnCompleteTravelSparkle);
+                ParticleManager.instance.SpawnBunchOfParticles(4, GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, null, gameObject.transform.position, useLocalPos: false, false, callback: OnCompleteTravelSparkle);
             } 
             else if (myReward.rewardType == GlobalData.RewardsType.PuzzlePiece || myReward.rewardType == GlobalData.RewardsType.Collectible)
             {
-                ParticleManager.instance.SpawnBunchOfParticles(1, "sparkle_particle_ui", null, gameObject.transform.position, useLocalPos: false, false, callback: OnCompleteTravelSparkle);
+                ParticleManager.instance.SpawnBunchOfParticles(1, GlobalData.PoolKeys.SPARKLE_PARTICLE_UI_KEY, null, gameObject.transform.position, useLocalPos: false, false, callback: OnCompleteTravelSparkle);
             }
         
             // A reward type other than coins, piece or collectible spawns no particles, so no
@@ -58,7 +58,7 @@ public class SparkleBehavior : LeanSelectableBehaviour
         ClaimReward();
         // Returns the anchor so SparkleManager can spawn at it again.
         SparklePositions.instance.ReturnAvailablePosition(anchorTransform);
-        PoolManager.Instance.GetPrefabPool("sparkle_particle").Despawn(this.gameObject);
+        PoolManager.Instance.GetPrefabPool(GlobalData.PoolKeys.SPARKLE_PARTICLE_KEY).Despawn(this.gameObject);
     }
 
     public void ClaimReward()

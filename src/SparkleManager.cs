@@ -34,7 +34,7 @@ public class SparkleManager : MonoBehaviour
             {
                 // Spawned only after a position is confirmed free, so UseRandomPosition cannot
                 // draw from an empty list.
-                var sparkleObject = PoolManager.Instance.GetPrefabPool("sparkle_particle").Spawn().GetComponent<SparkleBehavior>();
+                var sparkleObject = PoolManager.Instance.GetPrefabPool(GlobalData.PoolKeys.SPARKLE_PARTICLE_KEY).Spawn().GetComponent<SparkleBehavior>();
                 
                 // The drawn RewardObject is the shared asset instance, so each sparkle gets its own
                 // copy of the type and sets its own amount.

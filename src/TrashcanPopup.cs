@@ -31,7 +31,7 @@ public class TrashcanPopup : MenuScreen
         deletingObject.baseReference.Release();
         deletingObject.Despawn(DespawnType.ByRecycle);
         // Between 2 and 8 coin particles, half the price; price 30 gives 8, price 1 gives 2.
-        ParticleManager.instance.SpawnBunchOfParticles(Mathf.Clamp(salePrice / 2, 2, 8), "coins_particle_ui", null,
+        ParticleManager.instance.SpawnBunchOfParticles(Mathf.Clamp(salePrice / 2, 2, 8), GlobalData.PoolKeys.COINS_PARTICLE_UI_KEY, null,
             Vector3.zero, false, true, () => OnCompleteFirstCoinAnimation(salePrice));
         MenuController.instance.GoBack();
     }
