@@ -13,7 +13,7 @@ public class BatchController : MonoBehaviour
     /// Placeholder value. Initialize overwrites it with the saved batch time once the world has
     /// loaded.
     /// </summary>
-    private float currentSpawnTime = (float)8.5;
+    private float currentSpawnTime = 8.5f;
 
     public Batch CurrentBatch { get { return currentBatch; } }
 

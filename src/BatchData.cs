@@ -42,7 +42,7 @@ public class BatchData : ScriptableObject
     /// </summary>
     public int CalculateConfigIndex(ulong gridValue)
     {
-        BigInteger configIndex = (BigInteger)(gridValue / penguinsConfigData.batchBaseInterval);
+        BigInteger configIndex = gridValue / penguinsConfigData.batchBaseInterval;
         if(configIndex <= 1)
         {
             return 1;
@@ -61,7 +61,7 @@ public class BatchData : ScriptableObject
     {
         int configIndex = CalculateConfigIndex(gridValue);
         double batchValue = penguinsConfigData.batchBaseValue + (penguinsConfigData.batchBaseValue * penguinsConfigData.batchBaseGrowSpeed * (configIndex - 1));
-        double addedValue = ((double)gridValue / batchValue) * (penguinsConfigData.batchBaseAddedValue + (penguinsConfigData.batchBaseAddedValue * penguinsConfigData.batchBaseAddedGrowSpeed * (configIndex - 1)));
+        double addedValue = (gridValue / batchValue) * (penguinsConfigData.batchBaseAddedValue + (penguinsConfigData.batchBaseAddedValue * penguinsConfigData.batchBaseAddedGrowSpeed * (configIndex - 1)));
 
         return (ulong)(batchValue + addedValue);
 
@@ -83,7 +83,7 @@ public class BatchData : ScriptableObject
 
             if (penguinValue <= batchValue)
             {
-                BigInteger count = BigInteger.Divide((BigInteger)batchValue, penguinValue);
+                BigInteger count = BigInteger.Divide(batchValue, penguinValue);
                 batchValue -= (ulong)BigInteger.Multiply(count, penguinValue);
 
                 for (int j = 0; j < count; j++)
@@ -152,7 +152,7 @@ public class BatchData : ScriptableObject
     {
         if (gridValue < 1)
             return 0;
-        return (int) BigInteger.Log((BigInteger)gridValue, 2);
+        return (int) BigInteger.Log(gridValue, 2);
     }
 
 }

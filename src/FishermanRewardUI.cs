@@ -131,7 +131,7 @@ public class FishermanRewardUI : MonoBehaviour
                 rewardButtonImage.sprite = originalSprite;
                 // Selected disables the component instead, which leaves it looking normal while
                 // ignoring taps.
-                rewardButton.enabled = false;;
+                rewardButton.enabled = false;
 
                 break;
             default:

@@ -53,8 +53,6 @@ public class PenguinBatchObject : BatchObject
 
     public override GameObject OnSpawn()
     {
-        int n;
-        
         // Rolls for a piece only while puzzles and pieces remain. A roll of 0..99 at or below the
         // probability counts, so a probability of 10 gives 11 hits out of 100.
         if (!hasPuzzlePiece && PuzzleController.instance.HasAvailablePuzzles() && PuzzleController.instance.HasRemainingPieces())
@@ -62,8 +60,7 @@ public class PenguinBatchObject : BatchObject
             // Reseeds Unity's global random state from the clock. This also affects every other
             // caller of UnityEngine.Random.
             Random.InitState((int)System.DateTime.Now.Ticks);
-            n = Random.Range(0, 100);
-            hasPuzzlePiece = n <= PuzzleController.instance.probabilityToFindPieceInPenguins;
+            hasPuzzlePiece = Random.Range(0, 100) <= PuzzleController.instance.probabilityToFindPieceInPenguins;
         }
         if (hasPuzzlePiece)
         {

@@ -21,9 +21,8 @@ public abstract class UpgradeBase : MonoBehaviour
         activatedTimes = 0;
         isUpgradeActived = false;
 
-        GlobalData.Notification notification;
-        notification = default(GlobalData.Notification);
-        notification.sender = (Object)this;
+        GlobalData.Notification notification = default(GlobalData.Notification);
+        notification.sender = this;
         Singleton<NotificationsManager>.Instance.PostNotification
             (notification, GlobalData.GAME_EVENTS.ON_UPGRADE_INITIALIZATION);
     }

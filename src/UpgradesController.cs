@@ -24,11 +24,11 @@ public class UpgradesController : Singleton<UpgradesController>
     {
         accumulatedTime = accumulatedTime + Time.deltaTime;
 
-        // Subtracting 1 rather than resetting keeps the leftover fraction, so long frames catch up
-        // one tick per frame.
+        // Subtracting UPDATE_SECONDS rather than resetting keeps the leftover fraction, so long
+        // frames catch up one tick per frame.
         if(accumulatedTime >= UPDATE_SECONDS)
         {
-            accumulatedTime--;
+            accumulatedTime -= UPDATE_SECONDS;
 
             foreach(UpgradeBase upgradeItem in upgradeList)
             {

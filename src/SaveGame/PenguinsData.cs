@@ -142,8 +142,7 @@ namespace SaveGame
 		{
 			get
 			{
-				var value = ArrivedPenguinsValue + BoughtPenguinsValue - SoldPenguinsValue;
-				return value;
+				return ArrivedPenguinsValue + BoughtPenguinsValue - SoldPenguinsValue;
 			}
 		}
 
