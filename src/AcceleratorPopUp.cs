@@ -78,20 +78,20 @@ public class AcceleratorPopUp : MenuScreen
             remainingTimeText.text = $"{timeSpan.Minutes:D2}:{timeSpan.Seconds:D2}";
         }  
 
-        int remainingAccelerationAmmount = BatchController.instance.CurrentBatch.currentAdsToAccelerate;
+        int remainingAccelerationAmount = BatchController.instance.CurrentBatch.currentAdsToAccelerate;
 
         // A negative remaining ad count is shown as 0.
-        if(remainingAccelerationAmmount < 0)
+        if(remainingAccelerationAmount < 0)
         {
-            remainingAccelerationAmmount = 0;
+            remainingAccelerationAmount = 0;
         }
 
-        remainingAdsCounter.text = remainingAccelerationAmmount.ToString();
+        remainingAdsCounter.text = remainingAccelerationAmount.ToString();
 
 
         // The ad button is disabled unless the controller allows ads and at least one ad use
         // remains.
-        if (BatchController.instance.CanAccelerateBatchWithAds() && remainingAccelerationAmmount > 0)
+        if (BatchController.instance.CanAccelerateBatchWithAds() && remainingAccelerationAmount > 0)
         {
             adButton.image.sprite = normalAdButton;
             adButton.enabled = true;

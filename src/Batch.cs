@@ -49,7 +49,7 @@ public class Batch
         
     }
 
-    public List<BatchKey.PenguinInKeyBatch> GetPenguinProbabilites(BatchData batchData)
+    public List<BatchKey.PenguinInKeyBatch> GetPenguinProbabilities(BatchData batchData)
     {
         return batchData.keyBatches[this.currentKeyBatch].penguinProbabilities;
     }

@@ -105,7 +105,7 @@ public class CollectiblesController : MonoBehaviour
     /// <summary>
     /// Returns null when no entry has this id.
     /// </summary>
-    public CollectibleData GetColllectibleData(int collectibleIndex)
+    public CollectibleData GetCollectibleData(int collectibleIndex)
     {
         return collectibleSO.collectibles.Find(x => x.id == collectibleIndex);
     }

@@ -70,7 +70,7 @@ using UnityEngine;
             Gems = GameDataManager.Instance.Diamonds;
             // The multipliers' total is taken once the world has loaded and again on every change.
             GetCurrentMultipliers();
-            MultiplierController.instance.MultiplierChange += OnMulitplierChange;
+            MultiplierController.instance.MultiplierChange += OnMultiplierChange;
         }
 
         private void GetCurrentMultipliers()
@@ -168,7 +168,7 @@ using UnityEngine;
             return false;
         }
 
-        private void OnMulitplierChange()
+        private void OnMultiplierChange()
         {
             currentMultiplier = MultiplierController.instance.GetTotalMultipliers();
         }

@@ -132,7 +132,7 @@ public class FishermanController : MonoBehaviour
                 break;
             case GlobalData.RewardsType.PuzzlePiece:
                 PuzzleController.instance.SetRandomPiecePending();
-                PuzzleController.instance.ReduceRemainigPieces();
+                PuzzleController.instance.ReduceRemainingPieces();
                 break;
         }
 

@@ -49,7 +49,7 @@ public class FishermanUI : MonoBehaviour
     private const string fishermanStartFishingAnimationKey = "startidle";
     private const string fishermanIdleAnimationKey = "idle";
     private const string fishermanPullAnimationKey = "pullfish";
-    private const string fihsermanPullOutAnimationKey = "pullfishout";
+    private const string fishermanPullOutAnimationKey = "pullfishout";
 
     private void Awake()
     {
@@ -131,7 +131,7 @@ public class FishermanUI : MonoBehaviour
 
         fishermanController.ClaimReward();
 
-        fishermanAnimator.Play(fihsermanPullOutAnimationKey);
+        fishermanAnimator.Play(fishermanPullOutAnimationKey);
     }
 
     public void OnPullOutAnimationFinish()
@@ -271,7 +271,7 @@ public class FishermanUI : MonoBehaviour
         duplicateRemainingTimeText.gameObject.SetActive(false);
     }
 
-    private void SetButtons(bool claimActive, bool remainigActive, string uiAnimation = null)
+    private void SetButtons(bool claimActive, bool remainingActive, string uiAnimation = null)
     {
         // Rebind resets the UI animator before the next clip plays, so a clip left halfway does
         // not linger.

@@ -107,8 +107,8 @@ public abstract class MergeableObject : LeanSelectableBehaviour, ITargetableByMe
         // OnSelect.
         if (Selectable.IsSelected)
         {
-            Vector2 draggDistance = (fingerSelection.ScreenPosition - fingerSelection.StartScreenPosition);
-            FollowFinger(draggDistance);
+            Vector2 dragDistance = (fingerSelection.ScreenPosition - fingerSelection.StartScreenPosition);
+            FollowFinger(dragDistance);
         }
         else
         {
@@ -184,7 +184,7 @@ public abstract class MergeableObject : LeanSelectableBehaviour, ITargetableByMe
         }
     }
 
-    protected virtual void FollowFinger(Vector2 draggScreenDistance)
+    protected virtual void FollowFinger(Vector2 dragScreenDistance)
     {
         // The position is measured from the slot and shifted by the finger's drag in screen space,
         // so the object stays offset from the finger as it was when picked up.
@@ -193,7 +193,7 @@ public abstract class MergeableObject : LeanSelectableBehaviour, ITargetableByMe
         {
             // baseReference is assumed to be non-null while the object is dragged.
             Vector3 screenPosition = camera.WorldToScreenPoint(baseReference.BasePosition);
-            screenPosition += (Vector3)draggScreenDistance;
+            screenPosition += (Vector3)dragScreenDistance;
 
             Vector3 worldPosition = camera.ScreenToWorldPoint(screenPosition);
             transform.position = Vector3.SmoothDamp(transform.position, worldPosition, ref followVelocity, followFingerSmoothTime);

@@ -51,7 +51,7 @@ public class Mission
             case GlobalData.RewardsType.PuzzlePiece:
                 {
                     PuzzleController.instance.SetRandomPiecePending();
-                    PuzzleController.instance.ReduceRemainigPieces();
+                    PuzzleController.instance.ReduceRemainingPieces();
                     break;
                 }
             case GlobalData.RewardsType.Gems:

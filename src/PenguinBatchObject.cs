@@ -64,7 +64,7 @@ public class PenguinBatchObject : BatchObject
         }
         if (hasPuzzlePiece)
         {
-            PuzzleController.instance.ReduceRemainigPieces();
+            PuzzleController.instance.ReduceRemainingPieces();
         }
         return base.OnSpawn();
     }

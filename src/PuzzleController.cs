@@ -61,7 +61,7 @@ public class PuzzleController : MonoBehaviour
     /// <summary>
     /// Clamped at zero so a double claim never leaves a negative count in the save.
     /// </summary>
-    public void ReduceRemainigPieces()
+    public void ReduceRemainingPieces()
     {
         puzzleData.remainingPiecesAmount--;
 

@@ -75,7 +75,7 @@ public class SparkleBehavior : LeanSelectableBehaviour
             // The pending piece is set before the remaining count drops.
             case GlobalData.RewardsType.PuzzlePiece:
                 PuzzleController.instance.SetRandomPiecePending();
-                PuzzleController.instance.ReduceRemainigPieces();
+                PuzzleController.instance.ReduceRemainingPieces();
                 break;
         }
     }
